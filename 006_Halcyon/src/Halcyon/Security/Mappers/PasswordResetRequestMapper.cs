@@ -1,0 +1,62 @@
+using System;
+using System.Data;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Data.SqlClient;
+using Halcyon.Misc;
+using Halcyon.Data.Utils;
+using Halcyon.Data;
+using Halcyon.Data.Mappers;
+using Halcyon.Sql;
+using Halcyon.Security.Entities;
+
+namespace Halcyon.Security.Mappers
+{
+    public class PasswordResetRequestMapper : MapperBase<PasswordResetRequest, SqlParameter>
+    {
+        // object property mapping
+        protected override void MapToEntity(IDataRecord record, PasswordResetRequest entity, FieldMappings fieldMappings)
+        {
+            // no need to remove this try-catch block
+            try
+            {
+                // Each flag is tested for all of its bits, so the Identity and All sections are
+                // read independently. Columns must arrive in ordinal order 0 to 3.
+                if ((fieldMappings & FieldMappings.Identity) == FieldMappings.Identity)
+                {
+                    entity.RequestId = Converters.GetGuid(record, 0);
+                }
+                // A converter failure here is caught and ignored. Properties before it are already
+                // set, and later ones keep their previous values with no error raised.
+                if ((fieldMappings & FieldMappings.All) == FieldMappings.All)
+                {
+                    entity.UserId = Converters.GetGuid(record, 1);
+                    entity.ApplicationId = Converters.GetGuid(record, 2);
+                    entity.CreateDate = Converters.GetDateTime(record, 3);
+                }
+            }
+            catch { }
+        }
+
+        // mapping entity to SqlParameters
+        protected override List<DbParameter> MapToParameters(PasswordResetRequest entity, FieldMappings fieldMappings)
+        {
+            List<DbParameter> parameters = new List<DbParameter>();
+
+            if ((fieldMappings & FieldMappings.Identity) == FieldMappings.Identity)
+            {
+                // RequestId and UserId are passed through their Guid member, while ApplicationId
+                // is passed as it stands.
+                parameters.Add(Converters.SetParameter(PasswordResetRequestFields.RequestId, entity.RequestId.Guid));
+            }
+            if ((fieldMappings & FieldMappings.All) == FieldMappings.All)
+            {
+                parameters.Add(Converters.SetParameter(PasswordResetRequestFields.UserId, entity.UserId.Guid));
+                parameters.Add(Converters.SetParameter(PasswordResetRequestFields.ApplicationId, entity.ApplicationId));
+                parameters.Add(Converters.SetParameter(PasswordResetRequestFields.CreateDate, entity.CreateDate));
+            }
+
+            return parameters;
+        }
+    }
+}

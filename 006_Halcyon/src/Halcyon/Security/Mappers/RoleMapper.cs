@@ -1,0 +1,78 @@
+using System;
+using System.Data;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Data.SqlClient;
+using Halcyon.Misc;
+using Halcyon.Data.Utils;
+using Halcyon.Data;
+using Halcyon.Data.Mappers;
+using Halcyon.Sql;
+using Halcyon.Security.Entities;
+
+namespace Halcyon.Security.Mappers
+{
+    public class RoleMapper : MapperBase<Role, SqlParameter>
+    {
+        // object property mapping
+        protected override void MapToEntity(IDataRecord record, Role entity, FieldMappings fieldMappings)
+        {
+            // no need to remove this try-catch block
+            try
+            {
+                // Ordinals are fixed: 0 is the id, 1 to 4 are the All fields, and 5 and 6 are the
+                // paging counts, so the query must keep this column order.
+                if ((fieldMappings & FieldMappings.Identity) == FieldMappings.Identity)
+                {
+                    entity.RoleId = Converters.GetGuid(record, 0);
+                }
+                // A failing converter ends mapping silently, and properties after it keep their
+                // previous values.
+                if ((fieldMappings & FieldMappings.All) == FieldMappings.All)
+                {
+                    entity.ApplicationId = Converters.GetGuid(record, 1);
+                    entity.Name = Converters.GetString(record, 2);
+                    entity.Description = Converters.GetString(record, 3);
+                    entity.IsDefault = Converters.GetBool(record, 4);
+                }
+
+                // Paging values are read at positions 5 and 6. A paged query must therefore still
+                // return the All columns before them, even when All is not requested.
+                if ((fieldMappings & FieldMappings.Paging) == FieldMappings.Paging)
+                {
+                    entity.RowCount = Converters.GetInt(record, 5);
+                    entity.RowNumber = Converters.GetInt(record, 6);
+                }
+            }
+            catch { }
+        }
+
+        // mapping entity to SqlParameters
+        protected override List<DbParameter> MapToParameters(Role entity, FieldMappings fieldMappings)
+        {
+            List<DbParameter> parameters = new List<DbParameter>();
+
+            if ((fieldMappings & FieldMappings.Identity) == FieldMappings.Identity)
+            {
+                parameters.Add(Converters.SetParameter(RoleFields.RoleId, entity.RoleId.Guid));
+            }
+            if ((fieldMappings & FieldMappings.All) == FieldMappings.All)
+            {
+                parameters.Add(Converters.SetParameter(RoleFields.ApplicationId, entity.ApplicationId));
+                parameters.Add(Converters.SetParameter(RoleFields.Name, entity.Name));
+                // An empty description is written as NULL, so once saved an empty description and
+                // a missing one cannot be told apart.
+                if(string.IsNullOrEmpty(entity.Description))
+                {
+                    parameters.Add(Converters.SetParameter(RoleFields.Description, DBNull.Value));
+                }
+                else
+                {
+                    parameters.Add(Converters.SetParameter(RoleFields.Description, entity.Description));
+                }
+                parameters.Add(Converters.SetParameter(RoleFields.IsDefault, entity.IsDefault));
+            }
+            return parameters;
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Data;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Data.SqlClient;
+using Halcyon.Misc;
+using Halcyon.Data.Utils;
+using Halcyon.Data;
+using Halcyon.Data.Mappers;
+using Halcyon.Sql;
+using Halcyon.Security.Entities;
+
+namespace Halcyon.Security.Mappers
+{
+    /// <summary>
+    /// Maps a role-membership row. All three columns are read only under the Identity flag, so any
+    /// other flag on its own maps nothing.
+    /// </summary>
+    public class UsersInRolesMapper : MapperBase<UsersInRoles, SqlParameter>
+    {
+        // object property mapping
+        protected override void MapToEntity(IDataRecord record, UsersInRoles entity, FieldMappings fieldMappings)
+        {
+            // no need to remove this try-catch block
+            try
+            {
+                 // Any converter exception is swallowed by the catch below. Properties set before
+                 // the failing column stay set, and later ones are left untouched.
+                 if ((fieldMappings & FieldMappings.Identity) == FieldMappings.Identity)
+                 {
+                    entity.ApplicationId = Converters.GetGuid(record, 0);
+                    entity.RoleId = Converters.GetGuid(record, 1);
+                    entity.UserId = Converters.GetGuid(record, 2);
+                }
+            }
+            catch { }
+        }
+
+        // mapping entity to SqlParameters
+        protected override List<DbParameter> MapToParameters(UsersInRoles entity, FieldMappings fieldMappings)
+        {
+            List<DbParameter> parameters = new List<DbParameter>();
+
+            // Without the Identity flag this returns an empty list.
+            if ((fieldMappings & FieldMappings.Identity) == FieldMappings.Identity)
+            {
+                parameters.Add(Converters.SetParameter(UsersInRolesFields.ApplicationId, entity.ApplicationId));
+                parameters.Add(Converters.SetParameter(UsersInRolesFields.RoleId, entity.RoleId));
+                parameters.Add(Converters.SetParameter(UsersInRolesFields.UserId, entity.UserId));
+            }
+
+            return parameters;
+        }
+    }
+}

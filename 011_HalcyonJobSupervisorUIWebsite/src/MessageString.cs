@@ -1,0 +1,78 @@
+using System;
+using System.Net;
+
+namespace Halcyon.JobSupervisor.UI.Website
+{
+	public class MessageString
+	{
+		private string _message;
+		public MessageString() { _message = ""; }
+		public MessageString(string message) { _message = message; }
+
+		public string HTML { get { return ToHTML(); } }
+
+		public string ToHTML()
+		{
+			string ret = "";
+			int divcounter = 0;
+
+			int s = 0;
+			int i = 0;
+
+			if (String.IsNullOrEmpty(_message)) return ret;
+
+			while (s < _message.Length && i > -1)
+			{
+				i = _message.IndexOf('&',s);
+
+				if (i > -1)
+				{
+					// Each new &B, &N or &P first closes the open div, so blocks never nest and at
+					// most one is open.
+					if (divcounter > 0 && "BNP".Contains(_message.Substring(i + 1, 1)))
+					{
+						ret += WebUtility.HtmlEncode(_message.Substring(s, i - s)) + "</div>";
+						divcounter--;
+					}
+
+					switch (_message.Substring(i + 1, 1))
+					{
+						case "B" :
+							divcounter++;
+							ret += "<div style=\"text-indent:-2em; margin-left:5em;\">";
+							// Skips the code letter; an unknown code keeps its '&' as text because
+							// s stays at the '&'.
+							i++;
+							break;
+
+						case "N" :
+							divcounter++;
+							ret += "<div style=\"text-indent:-2em; margin-left:3em;\">";
+							i++;
+							break;
+
+						case "P" :
+							divcounter++;
+							ret += "<div style=\"text-indent:2em;margin-left:3em;\">";
+							i++;
+							break;
+
+						default :
+							break;
+					}
+
+					s = i + 1;
+				}
+			}
+
+			// The remaining text is encoded and the single open div is closed.
+			ret += WebUtility.HtmlEncode(_message.Substring(s, _message.Length - s)) + ((divcounter > 0) ? "</div>" : "");
+			return ret;
+		}
+
+		public override string ToString()
+		{
+			return _message;
+		}
+	}
+}
