@@ -11,7 +11,18 @@ namespace Halcyon.Data
         Key = 1,
         Fields = 2,
         Navigation = 4,
-        Paging = 8
+        Paging = 8,
+        Identity = Key,
+        PrimaryKey = Key,
+        All = Fields,
+        FullRecord = Fields,
+        Insert = Fields,
+        Standard = Key | Fields,
+        Select = Key | Fields,
+        Read = Key | Fields,
+        DateStringsOnly = Key | Fields,
+        Expanded = Key | Fields | Navigation,
+        Paged = Key | Fields | Paging
     }
 
     /// <summary>
@@ -31,6 +42,12 @@ namespace Halcyon.Data
     {
         Add = 0,
         Delete = 1,
-        Edit = 2
+        Edit = 2,
+        Create = Add,
+        Insert = Add,
+        InsertAll = Add,
+        Modify = Edit,
+        Update = Edit,
+        UpdateAll = Edit
     }
 }

@@ -61,7 +61,7 @@ namespace Halcyon.Data.Threading
         {
             switch (lockType)
             {
-                case LockType.Upgradeable:
+                case LockType.UpgradeableRead:
                     // The lock is created with the default no-recursion policy, so an upgradeable
                     // lock cannot be taken while a read or write lock is held. Re-entry when the
                     // upgradeable lock is already held is skipped, so nested Lock calls take it
@@ -108,7 +108,7 @@ namespace Halcyon.Data.Threading
         {
             switch (lockType)
             {
-                case LockType.Upgradeable:
+                case LockType.UpgradeableRead:
                     // When no lock is held at all, ExitUpgradeableReadLock itself throws
                     // SynchronizationLockException.
                     if (!listLock.IsUpgradeableReadLockHeld)
