@@ -12,5 +12,14 @@ namespace Halcyon.Mvc
             return HttpUtility.HtmlAttributeEncode(error.GetInnerExceptions())
                .Replace("\r\n", "<br/>");
         }
+
+        /// <summary>
+        /// As above, with any run of more than chunkSize characters without a space broken.
+        /// </summary>
+        public static string GetInnerExceptionsAsHtml(this Exception error, int chunkSize)
+        {
+            return HttpUtility.HtmlAttributeEncode(string.Join("\r\n", error.GetInnerExceptions().SplitIntoChunks(chunkSize, false)))
+               .Replace("\r\n", "<br/>");
+        }
     }
 }

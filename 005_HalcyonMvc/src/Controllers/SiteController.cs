@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Web.Mvc;
 using System.Web.Routing;
-using Halcyon.Mvc.Extensions;
 using Halcyon.Mvc.Json;
 
 namespace Halcyon.Mvc.Controllers

@@ -208,7 +208,7 @@ namespace Halcyon.Mvc.Helpers
 				items.Add(new SelectListItem
 				{
 					Selected = item.Equals(selected),
-					Text = EnumHelper.GetEnumDescription(item),
+					Text = Halcyon.Misc.EnumHelper.GetEnumDescription(item),
 					Value = item.ToString(),
 				});
 			}
@@ -234,7 +234,7 @@ namespace Halcyon.Mvc.Helpers
 					items.Add(new SelectListItem
 					{
 						Selected = item.Equals(selected),
-						Text = EnumHelper.GetEnumDescription(item),
+						Text = Halcyon.Misc.EnumHelper.GetEnumDescription(item),
 						Value = item.ToString(),
 					});
 				}
@@ -261,7 +261,7 @@ namespace Halcyon.Mvc.Helpers
 				items.Add(new SelectListItem
 				{
 					Selected = item.Equals(selected),
-					Text = EnumHelper.GetEnumDescription(item),
+					Text = Halcyon.Misc.EnumHelper.GetEnumDescription(item),
 					Value = item.ToString(),
 				});
 			}

@@ -18,7 +18,7 @@ namespace Halcyon.Mvc.ViewModels
         /// confirmation only fails when Password has a value.
         /// </summary>
         [Display(Name = "Confirm Password")]
-        [Compare("Password", ErrorMessage = "The Password and Confirmation Password do not match.")]
+        [System.ComponentModel.DataAnnotations.Compare("Password", ErrorMessage = "The Password and Confirmation Password do not match.")]
         [DataType(DataType.Password)]
         public string ConfirmPassword { get { return _ConfirmPassword; } set { _ConfirmPassword = value; } }
 

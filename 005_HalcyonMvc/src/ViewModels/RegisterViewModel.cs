@@ -28,7 +28,7 @@ namespace Halcyon.Mvc.ViewModels
         /// Compare checks ConfirmPassword against Password. With no Required, a null confirmation
         /// fails unless Password is also null, and Password's own Required catches that case.
         /// </summary>
-        [Compare("Password", ErrorMessage = "The Password and Confirmation Password do not match.")]
+        [System.ComponentModel.DataAnnotations.Compare("Password", ErrorMessage = "The Password and Confirmation Password do not match.")]
         [Display(Name = "Confirm Password")]
         [DataType(DataType.Password)]
         public string ConfirmPassword { get { return _ConfirmPassword; } set { _ConfirmPassword = value; } }

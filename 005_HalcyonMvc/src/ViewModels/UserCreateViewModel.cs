@@ -28,7 +28,7 @@ namespace Halcyon.Mvc.ViewModels
         /// Must equal Password exactly; it also repeats Password's 6 to 100 length rule so both
         /// fields report the same limit.
         /// </summary>
-        [Compare("Password", ErrorMessageResourceName = "PasswordsDoNotMatch", ErrorMessageResourceType = typeof(Strings.Mvc.User))]
+        [System.ComponentModel.DataAnnotations.Compare("Password", ErrorMessageResourceName = "PasswordsDoNotMatch", ErrorMessageResourceType = typeof(Strings.Mvc.User))]
         [Required(ErrorMessageResourceName = "ConfirmCannotBlank", ErrorMessageResourceType = typeof(Strings.Mvc.User))]
         [StringLength(100, MinimumLength = 6, ErrorMessageResourceName = "MinPasswordLength", ErrorMessageResourceType = typeof(Strings.Mvc.User))]
         [DataType(DataType.Password)]

@@ -63,7 +63,9 @@ namespace Halcyon.Security
         [Display(ResourceType = typeof(Strings.Security.User), Name="Female")]
         Female = 1,
         [Display(ResourceType = typeof(Strings.Security.User), Name="Male")]
-        Male = 2
+        Male = 2,
+        NotSpecified = 3,
+        Unknown = 4
     }
 
     public enum CodeType
@@ -168,7 +170,46 @@ namespace Halcyon.Security
 
         [Description("MQ Manager")]
         [XmlEnum("ptMQManager")]
-        MQManager = 20
+        MQManager = 20,
+
+        [XmlEnum("ptAIX")]
+        AIX = 21,
+
+        [XmlEnum("ptLinux")]
+        Linux = 22,
+
+        [XmlEnum("ptPacketPort")]
+        PacketPort = 23,
+
+        [XmlEnum("ptTaskManager")]
+        TaskManager = 24,
+
+        [XmlEnum("ptWebstation")]
+        Webstation = 25,
+
+        [XmlEnum("ptWebstationReader")]
+        WebstationReader = 26,
+
+        [XmlEnum("ptWebstationFull")]
+        WebstationFull = 27,
+
+        [XmlEnum("ptWebstationLite")]
+        WebstationLite = 28,
+
+        [XmlEnum("ptWebstationBasic")]
+        WebstationBasic = 29,
+
+        [XmlEnum("ptWebstationWeb")]
+        WebstationWeb = 30,
+
+        [XmlEnum("ptVisionDCS")]
+        VisionDCS = 31,
+
+        [XmlEnum("ptVisionPOS")]
+        VisionPOS = 32,
+
+        [XmlEnum("ptDataBridge")]
+        DataBridge = 33
     }
 
     #region Enums

@@ -16,6 +16,8 @@ namespace Halcyon.Security.Mappers
     public class ActionMapper<TAction> : MapperBase<TAction, SqlParameter>
         where TAction : Entities.Action, new()
     {
+        public const string APPLICATION_ID = "ApplicationId";
+
         #region " protected methods "
 
         /// <summary>
@@ -31,14 +33,14 @@ namespace Halcyon.Security.Mappers
             try
             {
                 if ((fieldMappings & FieldMappings.PrimaryKey) == FieldMappings.PrimaryKey)
-                    entity.ActionId = (ShortGuid)Converters.GetGuid(record, ActionFields.ActionId);
+                    entity.ActionId = (ShortGuid)Converters.GetGuid(record, (int)ActionFields.ActionId);
 
                 if ((fieldMappings & FieldMappings.FullRecord) == FieldMappings.FullRecord)
                 {
-                    entity.ApplicationId = Converters.GetGuid(record, ActionFields.ApplicationId);
-                    entity.Group = Converters.GetInt(record, ActionFields.ActionGroup);
-                    entity.Category = Converters.GetInt(record, ActionFields.ActionCategory);
-                    entity.Type = Converters.GetInt(record, ActionFields.ActionType);
+                    entity.ApplicationId = Converters.GetGuid(record, (int)ActionFields.ApplicationId);
+                    entity.Group = Converters.GetInt(record, (int)ActionFields.ActionGroup);
+                    entity.Category = Converters.GetInt(record, (int)ActionFields.ActionCategory);
+                    entity.Type = Converters.GetInt(record, (int)ActionFields.ActionType);
                 }
             }
             catch { }

@@ -15,6 +15,10 @@ namespace Halcyon.Security.Mappers
     /// </summary>
     public class ActionsInRolesMapper : MapperBase<ActionsInRoles, SqlParameter>
     {
+        public const string APPLICATION_ID = "ApplicationId";
+        public const string ACTION_ID = "ActionId";
+        public const string ROLE_ID = "RoleId";
+
         #region " protected methods "
 
         /// <summary>
@@ -31,9 +35,9 @@ namespace Halcyon.Security.Mappers
             {                
                 if ((fieldMappings & FieldMappings.PrimaryKey) == FieldMappings.PrimaryKey)
                 {
-                    entity.ActionId = (ShortGuid)Converters.GetGuid(record, ActionsInRolesFields.ActionId);
-                    entity.ApplicationId = Converters.GetGuid(record, ActionsInRolesFields.ApplicationId);
-                    entity.RoleId = (ShortGuid)Converters.GetGuid(record, ActionsInRolesFields.RoleId);
+                    entity.ActionId = (ShortGuid)Converters.GetGuid(record, (int)ActionsInRolesFields.ActionId);
+                    entity.ApplicationId = Converters.GetGuid(record, (int)ActionsInRolesFields.ApplicationId);
+                    entity.RoleId = (ShortGuid)Converters.GetGuid(record, (int)ActionsInRolesFields.RoleId);
                 }
             }
             catch { }

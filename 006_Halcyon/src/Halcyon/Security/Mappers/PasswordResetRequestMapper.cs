@@ -14,6 +14,8 @@ namespace Halcyon.Security.Mappers
 {
     public class PasswordResetRequestMapper : MapperBase<PasswordResetRequest, SqlParameter>
     {
+        public const string REQUEST_ID = "RequestId";
+
         // object property mapping
         protected override void MapToEntity(IDataRecord record, PasswordResetRequest entity, FieldMappings fieldMappings)
         {

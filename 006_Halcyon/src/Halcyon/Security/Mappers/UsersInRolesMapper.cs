@@ -18,6 +18,10 @@ namespace Halcyon.Security.Mappers
     /// </summary>
     public class UsersInRolesMapper : MapperBase<UsersInRoles, SqlParameter>
     {
+        public const string APPLICATION_ID = "ApplicationId";
+        public const string ROLE_ID = "RoleId";
+        public const string USER_ID = "UserId";
+
         // object property mapping
         protected override void MapToEntity(IDataRecord record, UsersInRoles entity, FieldMappings fieldMappings)
         {

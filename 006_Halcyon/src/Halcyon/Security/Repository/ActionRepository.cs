@@ -22,7 +22,7 @@ namespace Halcyon.Security.Repository
     /// </summary>
     public class ActionRepository<TAction> : 
         SecurityRepositoryBase<TAction>, 
-        IActionRepository<TAction> where TAction : Action, new()
+        IActionRepository<TAction> where TAction : Entities.Action, new()
     {
         /// <summary>
         /// A timeout of -1 is passed on as is; what it means is up to the base class.

@@ -1,0 +1,18 @@
+namespace Halcyon.Misc.Collections
+{
+    /// <summary>
+    /// Two values kept together.
+    /// </summary>
+    public class Pair<TFirst, TSecond>
+    {
+        public Pair(TFirst first, TSecond second)
+        {
+            this.First = first;
+            this.Second = second;
+        }
+
+        public TFirst First { get; set; }
+
+        public TSecond Second { get; set; }
+    }
+}
