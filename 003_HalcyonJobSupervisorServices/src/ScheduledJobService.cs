@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Linq;
 
 using Halcyon.Data;
-using Halcyon.Data.DataMapping;
 using Halcyon.Data.Helpers;
 using Halcyon.Data.Interfaces;
 using Halcyon.Data.Repository;
@@ -169,7 +168,7 @@ namespace Halcyon.JobSupervisor.Services
 			}
 			catch (Exception e)
 			{
-				throw new DataException(String.Format(Strings.Data.Repository.ErrorSelecting, typeof(ScheduledJobsList).Name), e);
+				throw new DataException(String.Format(Strings.Data.Repository.ErrorSelecting, typeof(ScheduledJobsList).Name, date), e);
 			}
 			
 		}
@@ -236,7 +235,7 @@ namespace Halcyon.JobSupervisor.Services
 			}
 			catch (Exception e)
 			{
-				throw new DataException(String.Format(Strings.Data.Repository.ErrorSelecting, typeof(ScheduledJobsList).Name), e);
+				throw new DataException(String.Format(Strings.Data.Repository.ErrorSelecting, typeof(ScheduledJobsList).Name, groupName), e);
 			}
 		}
 
@@ -291,7 +290,7 @@ namespace Halcyon.JobSupervisor.Services
 			}
 			catch (Exception e)
 			{
-				throw new DataException(String.Format(Strings.Data.Repository.ErrorSelecting, typeof(ScheduledJobsList).Name), e);
+				throw new DataException(String.Format(Strings.Data.Repository.ErrorSelecting, typeof(ScheduledJobsList).Name, groupName), e);
 			}
 		}
 		#endregion
@@ -401,7 +400,7 @@ namespace Halcyon.JobSupervisor.Services
 			}
 			catch (Exception e)
 			{
-				throw new DataException(String.Format(Strings.Data.Repository.ErrorSelecting, typeof(ScheduledJobsList).Name), e);
+				throw new DataException(String.Format(Strings.Data.Repository.ErrorSelecting, typeof(ScheduledJobsList).Name, groupName), e);
 			}
 		}
 		#endregion
@@ -444,7 +443,7 @@ namespace Halcyon.JobSupervisor.Services
 			}
 			catch (Exception e)
 			{
-				throw new DataException(String.Format(Strings.Data.Repository.ErrorSelecting, typeof(ScheduledJobsList).Name), e);
+				throw new DataException(String.Format(Strings.Data.Repository.ErrorSelecting, typeof(ScheduledJobsList).Name, groupName), e);
 			}
 		}
 		#endregion
@@ -505,7 +504,7 @@ namespace Halcyon.JobSupervisor.Services
 			}
 			catch (Exception e)
 			{
-				throw new DataException(String.Format(Strings.Data.Repository.ErrorSelecting, typeof(JobCondition).Name), e);
+				throw new DataException(String.Format(Strings.Data.Repository.ErrorSelecting, typeof(JobCondition).Name, groupName), e);
 			}
 
 			

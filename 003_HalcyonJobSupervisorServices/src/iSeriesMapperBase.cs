@@ -138,7 +138,7 @@ namespace Halcyon.JobSupervisor.Services
 			else
 			{
 				// in the event this is formatted *HMS, try again
-				if (Convert.ToUInt32(time) > 2359)
+				if (time.Length > 4 || Convert.ToUInt32(time) > 2359)
 				{
 					time = time.PadLeft(6, '0');
 					if (DateTime.TryParseExact(time, "HHmmss", CultureInfo.CurrentCulture, DateTimeStyles.None, out result))
@@ -188,7 +188,7 @@ namespace Halcyon.JobSupervisor.Services
 			else
 			{
 				// in the event this is formatted *HMS, try again
-				if (Convert.ToUInt32(timeSpan) > 2359)
+				if (timeSpan.Length > 4 || Convert.ToUInt32(timeSpan) > 2359)
 				{
 					timeSpan = timeSpan.PadLeft(6, '0');
 					if (TimeSpan.TryParseExact(timeSpan, "hhmmss", CultureInfo.CurrentCulture, TimeSpanStyles.None, out result))

@@ -16,17 +16,12 @@ namespace Backend.Tests.Data
         protected override string GetConnectionStringName() { return "TestConnectionString"; }
     }
 
-    /// <summary>The manager App.config names; counts the managers made.</summary>
+    /// <summary>The manager App.config names; it marks the connections it makes.</summary>
     public class CountingConnectionManager<TConnection, TString> : ConnectionManagerBase<TConnection, TString>
         where TConnection : DbConnection, new()
         where TString : ConnectionStringBase, new()
     {
-        public static int Created;
-
-        public CountingConnectionManager(TString connectionString, int connectionTimeout) : base(connectionString, connectionTimeout)
-        {
-            Created++;
-        }
+        public CountingConnectionManager(TString connectionString, int connectionTimeout) : base(connectionString, connectionTimeout) { }
 
         protected override void DisposeConnection() { }
 
@@ -34,7 +29,7 @@ namespace Backend.Tests.Data
 
         protected override TConnection GetConnection(string connectionString)
         {
-            return connection ?? (connection = new TConnection { ConnectionString = connectionString });
+            return connection ?? (connection = new TConnection { ConnectionString = connectionString + ";Application Name=CountingConnectionManager" });
         }
     }
 
@@ -59,17 +54,39 @@ namespace Backend.Tests.Data
 
     public class RepositoryTests
     {
+        /// <summary>
+        /// Runs in an application domain of its own: once System.Web has been used, Mono reads
+        /// configuration from web.config instead of the test's own file.
+        /// </summary>
+        public class Probe : MarshalByRefObject
+        {
+            public string[] Open()
+            {
+                using (var repository = new DeviceLikeRepository(7))
+                {
+                    var connection = repository.Open();
+                    return new[] { connection.ConnectionString, connection.ConnectionTimeout.ToString(), (connection == repository.Open()).ToString() };
+                }
+            }
+        }
+
         [Fact]
         public void RepositoryTakesTheConnectionManagerNamedInConfiguration()
         {
-            int before = CountingConnectionManager<SqlConnection, TestConnectionString>.Created;
-            using (var repository = new DeviceLikeRepository(7))
+            var setup = AppDomain.CurrentDomain.SetupInformation;
+            var domain = AppDomain.CreateDomain("configuration", null, new AppDomainSetup { ApplicationBase = setup.ApplicationBase, ConfigurationFile = setup.ConfigurationFile });
+            try
             {
-                var connection = repository.Open();
-                Assert.Same(connection, repository.Open());
+                var probe = (Probe)domain.CreateInstanceAndUnwrap(typeof(Probe).Assembly.FullName, typeof(Probe).FullName);
+                var opened = probe.Open();
 
-                Assert.Equal(before + 1, CountingConnectionManager<SqlConnection, TestConnectionString>.Created);
-                Assert.Equal(7, connection.ConnectionTimeout);
+                Assert.Contains("Application Name=CountingConnectionManager", opened[0]);
+                Assert.Equal("7", opened[1]);
+                Assert.Equal("True", opened[2]);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Web;
 using System.Web.Mvc;
-using System.Web.Routing;
 using Halcyon.Mvc.Json;
 using Xunit;
 
@@ -10,16 +9,28 @@ namespace Backend.Tests.Mvc
 {
     public class JsonResultTests
     {
-        private static (HttpResponse, StringWriter) Execute(ActionResult result)
+        // A context of its own: a real HttpContext would switch Mono's configuration over to
+        // web.config for every later test.
+        private class Response : HttpResponseBase
         {
-            var body = new StringWriter();
-            var context = new HttpContext(new HttpRequest("", "http://127.0.0.1/Jobs/_MonthSummary", ""), new HttpResponse(body));
-            var controllerContext = new ControllerContext(new HttpContextWrapper(context), new RouteData(), new EmptyController());
-            result.ExecuteResult(controllerContext);
-            return (context.Response, body);
+            public readonly StringWriter Body = new StringWriter();
+            public override int StatusCode { get; set; }
+            public override bool TrySkipIisCustomErrors { get; set; }
+            public override void Write(string s) { Body.Write(s); }
         }
 
-        private class EmptyController : Controller { }
+        private class Context : HttpContextBase
+        {
+            public readonly Response Sent = new Response();
+            public override HttpResponseBase Response { get { return Sent; } }
+        }
+
+        private static (Response, StringWriter) Execute(ActionResult result)
+        {
+            var context = new Context();
+            result.ExecuteResult(new ControllerContext { HttpContext = context });
+            return (context.Sent, context.Sent.Body);
+        }
 
         [Fact]
         public void AnExceptionAnswers400WithItsMessages()

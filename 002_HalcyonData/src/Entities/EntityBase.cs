@@ -9,12 +9,18 @@ namespace Halcyon.Data.Entities
     public abstract class EntityBase : ICloneable
     {
         /// <summary>
-        /// Takes the key the database returned for an insert.
+        /// Takes the key the database returned for an insert; an entity without one ignores it.
         /// </summary>
-        public abstract void UpdateId(object value);
+        public virtual void UpdateId(object value)
+        {
+        }
 
-        public abstract override string ToString();
-
-        public abstract object Clone();
+        /// <summary>
+        /// A shallow copy, unless the entity copies more.
+        /// </summary>
+        public virtual object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
@@ -7,9 +8,10 @@ using Halcyon.Data.Interfaces;
 namespace Halcyon.Data.Mappers
 {
     /// <summary>
-    /// Implements IDataMapper over the two mappings a concrete mapper writes.
+    /// Implements IDataMapper over the two mappings a concrete mapper writes. It holds nothing to
+    /// release, but may be used in a using block.
     /// </summary>
-    public abstract class MapperBase<TEntity, TParameter> : IDataMapper<TEntity, TParameter>
+    public abstract class MapperBase<TEntity, TParameter> : IDataMapper<TEntity, TParameter>, IDisposable
         where TEntity : EntityBase, new()
         where TParameter : DbParameter, new()
     {
@@ -31,6 +33,10 @@ namespace Halcyon.Data.Mappers
         public List<DbParameter> MapFields(TEntity entity, FieldMappings fieldMappings)
         {
             return MapToParameters(entity, fieldMappings);
+        }
+
+        public virtual void Dispose()
+        {
         }
     }
 }

@@ -27,5 +27,18 @@ namespace Halcyon.Misc
 
             return messages.ToString();
         }
+
+        /// <summary>
+        /// The innermost exception of the chain: the first cause.
+        /// </summary>
+        public static Exception GetInnerMostException(this Exception exception)
+        {
+            while (exception.InnerException != null)
+            {
+                exception = exception.InnerException;
+            }
+
+            return exception;
+        }
     }
 }

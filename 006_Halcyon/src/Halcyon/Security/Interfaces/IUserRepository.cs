@@ -1,5 +1,6 @@
 using System;
 using Halcyon.Data.Interfaces;
+using Halcyon.Misc;
 using Halcyon.Security.Entities;
 
 namespace Halcyon.Security.Interfaces
@@ -9,5 +10,8 @@ namespace Halcyon.Security.Interfaces
     /// </summary>
     public interface IUserRepository : IDataRepository<User>, ISecurityRepositoryBase
     {
+        User SelectByName(Guid applicationId, string userName);
+
+        int SetLastLogin(ShortGuid userId, DateTime lastLogin);
     }
 }

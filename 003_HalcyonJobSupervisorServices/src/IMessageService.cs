@@ -1,0 +1,9 @@
+namespace Halcyon.JobSupervisor.Services
+{
+	/// <summary>
+	/// Reads job message logs.
+	/// </summary>
+	public interface IMessageService : IJobSupervisorServiceBase
+	{
+	}
+}
