@@ -54,40 +54,23 @@ namespace Backend.Tests.Data
 
     public class RepositoryTests
     {
-        /// <summary>
-        /// Runs in an application domain of its own: once System.Web has been used, Mono reads
-        /// configuration from web.config instead of the test's own file.
-        /// </summary>
-        public class Probe : MarshalByRefObject
+        private static object OpenTwice()
         {
-            public string[] Open()
+            using (var repository = new DeviceLikeRepository(7))
             {
-                using (var repository = new DeviceLikeRepository(7))
-                {
-                    var connection = repository.Open();
-                    return new[] { connection.ConnectionString, connection.ConnectionTimeout.ToString(), (connection == repository.Open()).ToString() };
-                }
+                var connection = repository.Open();
+                return new[] { connection.ConnectionString, connection.ConnectionTimeout.ToString(), (connection == repository.Open()).ToString() };
             }
         }
 
         [Fact]
         public void RepositoryTakesTheConnectionManagerNamedInConfiguration()
         {
-            var setup = AppDomain.CurrentDomain.SetupInformation;
-            var domain = AppDomain.CreateDomain("configuration", null, new AppDomainSetup { ApplicationBase = setup.ApplicationBase, ConfigurationFile = setup.ConfigurationFile });
-            try
-            {
-                var probe = (Probe)domain.CreateInstanceAndUnwrap(typeof(Probe).Assembly.FullName, typeof(Probe).FullName);
-                var opened = probe.Open();
+            var opened = Backend.Tests.Support.OwnDomain.Run<string[]>(OpenTwice);
 
-                Assert.Contains("Application Name=CountingConnectionManager", opened[0]);
-                Assert.Equal("7", opened[1]);
-                Assert.Equal("True", opened[2]);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            Assert.Contains("Application Name=CountingConnectionManager", opened[0]);
+            Assert.Equal("7", opened[1]);
+            Assert.Equal("True", opened[2]);
         }
 
         [Fact]
