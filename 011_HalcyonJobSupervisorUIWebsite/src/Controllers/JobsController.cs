@@ -115,7 +115,7 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
         public ActionResult ReplyJob(string jobID)
         {
             DateTime jobDate = DateTime.Now;
-            JobInquiryMessage qrinm;
+            Entities.JobInquiryMessage qrinm;
             Entities.ScheduledJobGroup group = null;
             Entities.ScheduledJobEntry detail = null;
             string sJobGroupID;

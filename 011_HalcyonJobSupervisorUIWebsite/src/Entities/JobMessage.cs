@@ -18,6 +18,7 @@ namespace Halcyon.JobSupervisor.UI.Website.Entities
 			this.messageHelp = new MessageString(jm.messageHelp);
 			this.messageID = jm.messageID;
 			this.messageText = jm.messageText;
+			this.sequence = jm.sequence;
         }
 
         public MessageString messageHelp

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Halcyon.JobSupervisor.UI.Website.MvcApplication" Language="C#" %>
