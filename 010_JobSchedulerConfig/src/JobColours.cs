@@ -50,8 +50,8 @@ namespace JobSchedulerConfig
         /// </summary>
         public Boolean loadColours()
         {
-            joblistCSS = ReadCSSFile(websitePath + "\\content\\JobList.css");
-            jobSummaryCSS = ReadCSSFile(websitePath + "\\content\\JobSummary.css");
+            joblistCSS = ReadCSSFile(Path.Combine(websitePath, "content", "JobList.css"));
+            jobSummaryCSS = ReadCSSFile(Path.Combine(websitePath, "content", "JobSummary.css"));
             jobGroupSummaryColours = parseColours<GroupSummaryStyle>(jobSummaryCSS, ".groupSummary-");
             jobGroupColours = parseColours<GroupExpanderStyle>(joblistCSS, ".groupExpander-");
             jobEntryColours = parseColours<JobDivStyle>(joblistCSS, "div.jobDiv-");
@@ -329,8 +329,8 @@ namespace JobSchedulerConfig
             jobSummaryCSS = saveColours<GroupSummaryStyle>(jobSummaryCSS, ".groupSummary-", jobGroupSummaryColours);
             joblistCSS = saveColours<GroupExpanderStyle>(joblistCSS, ".groupExpander-", jobGroupColours);
             joblistCSS = saveColours<JobDivStyle>(joblistCSS, "div.jobDiv-", jobEntryColours);
-            WriteCSSFile(websitePath + "\\content\\JobList.css", joblistCSS);
-            WriteCSSFile(websitePath + "\\content\\JobSummary.css", jobSummaryCSS);
+            WriteCSSFile(Path.Combine(websitePath, "content", "JobList.css"), joblistCSS);
+            WriteCSSFile(Path.Combine(websitePath, "content", "JobSummary.css"), jobSummaryCSS);
         }
 
         private void btnClose_Click(object sender, EventArgs e)
