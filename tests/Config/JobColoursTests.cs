@@ -43,18 +43,6 @@ namespace Backend.Tests.Config
         }
 
         [Fact]
-        public void EachLabelShowsItsStylesheetsColours()
-        {
-            using (var form = Open(CopyOfSite()))
-            {
-                Assert.Equal(Color.FromArgb(0, 128, 0).ToArgb(), Find<Label>(form, "lblGroupRUN").BackColor.ToArgb());
-                Assert.Equal(Color.White.ToArgb(), Find<Label>(form, "lblGroupRUN").ForeColor.ToArgb());
-                Assert.Equal(Color.FromArgb(200, 0, 0).ToArgb(), Find<Label>(form, "lblJobERRC").ForeColor.ToArgb());
-                Assert.Equal(Color.White.ToArgb(), Find<Label>(form, "lblJobERRC").BackColor.ToArgb());
-            }
-        }
-
-        [Fact]
         public void BoldTextForAJobIsSavedAndReadBack()
         {
             var site = CopyOfSite();
@@ -78,6 +66,9 @@ namespace Backend.Tests.Config
                 Click(Find<Label>(form, "lblJobCNDC"));
                 Assert.False(Find<CheckBox>(form, "chkJobBoldText").Checked);
                 Assert.Equal(Color.FromArgb(200, 0, 0).ToArgb(), Find<Label>(form, "lblJobERRC").ForeColor.ToArgb());
+                Assert.Equal(Color.White.ToArgb(), Find<Label>(form, "lblJobERRC").BackColor.ToArgb());
+                Assert.Equal(Color.FromArgb(0, 128, 0).ToArgb(), Find<Label>(form, "lblGroupRUN").BackColor.ToArgb());
+                Assert.Equal(Color.White.ToArgb(), Find<Label>(form, "lblGroupRUN").ForeColor.ToArgb());
             }
         }
 

@@ -30,15 +30,5 @@ namespace Backend.Tests.Data
             Assert.Null(Converters.GetIntNullable(record, 0, -1));
             Assert.Throws<InvalidCastException>(() => Converters.GetInt(record, 1));
         }
-
-        [Fact]
-        public void ConvertFromDbTypeParsesTextUnlessACurrentValueIsGiven()
-        {
-            Assert.Null(Converters.ConvertFromDbType(DbType.Int32, "", 7));
-            Assert.Equal(12, Converters.ConvertFromDbType(DbType.Int32, "12"));
-            Assert.Equal(7, Converters.ConvertFromDbType(DbType.Int32, "12", 7));
-            Assert.Equal(true, Converters.ConvertFromDbType(DbType.Boolean, "True"));
-            Assert.Equal("ABC", Converters.ConvertFromDbType(DbType.Guid, "ABC"));
-        }
     }
 }

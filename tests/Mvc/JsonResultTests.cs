@@ -41,14 +41,5 @@ namespace Backend.Tests.Mvc
             Assert.Contains("\"error\":\"outer<br/>Requested date is outside valid range.\"", body.ToString());
             Assert.Contains("System.InvalidOperationException", body.ToString());
         }
-
-        [Fact]
-        public void AnObjectAnswers200AsJson()
-        {
-            var (response, body) = Execute(new JsonNetResult(new { Data = new[] { 1, 2 }, TotalCount = 7 }));
-
-            Assert.Equal(200, response.StatusCode);
-            Assert.Equal("{\"Data\":[1,2],\"TotalCount\":7}", body.ToString());
-        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Halcyon.Account.Services.Devices;
@@ -9,12 +10,22 @@ using Xunit;
 namespace Backend.Tests.Services
 {
     /// <summary>
-    /// Starts the SQL Server stand-in on the port the test configuration names; PostgreSQL must run
-    /// with stubs/SqlServer/settings.sql loaded, as .ci/run does.
+    /// Starts PostgreSQL with the settings database as start.sh does (stubs/SqlServer/postgres.sh),
+    /// then the SQL Server stand-in on the port the test configuration names.
     /// </summary>
     public sealed class SqlServerStandIn : IDisposable
     {
-        private readonly StandIn standIn = new StandIn("mono", Path.Combine("stubs", "SqlServer", "bin", "Debug", "net48", "SqlServer.exe") + " --port 14331", 14331);
+        private readonly StandIn standIn;
+
+        public SqlServerStandIn()
+        {
+            using (Process load = Process.Start(new ProcessStartInfo("bash", Path.Combine("stubs", "SqlServer", "postgres.sh")) { UseShellExecute = false, WorkingDirectory = StandIn.Root }))
+            {
+                load.WaitForExit();
+                Assert.Equal(0, load.ExitCode);
+            }
+            standIn = new StandIn("mono", Path.Combine("stubs", "SqlServer", "bin", "Debug", "net48", "SqlServer.exe") + " --port 14331", 14331);
+        }
 
         public void Dispose() { standIn.Dispose(); }
     }

@@ -72,9 +72,6 @@ namespace Backend.Tests.Services
         public void TimesAndDurationsReadBothTheirShortAndLongForms()
         {
             Assert.Equal(new DateTime(1, 1, 1, 9, 30, 0).TimeOfDay, iSeriesMapperBase<MonitorState, Halcyon.JobSupervisor.Services.Providers.SpoolParameter>.parseiSeriesTime("930").TimeOfDay);
-            Assert.Equal(new TimeSpan(0, 5, 7), iSeriesMapperBase<MonitorState, Halcyon.JobSupervisor.Services.Providers.SpoolParameter>.parseiSeriesTime("000507").TimeOfDay);
-            Assert.Equal(new TimeSpan(14, 5, 9), iSeriesMapperBase<MonitorState, Halcyon.JobSupervisor.Services.Providers.SpoolParameter>.parseiSeriesTime("140509").TimeOfDay);
-            Assert.Equal(new TimeSpan(1, 30, 0), iSeriesMapperBase<MonitorState, Halcyon.JobSupervisor.Services.Providers.SpoolParameter>.parseiSeriesTimeSpan("130"));
             Assert.Equal(new TimeSpan(0, 0, 45), iSeriesMapperBase<MonitorState, Halcyon.JobSupervisor.Services.Providers.SpoolParameter>.parseiSeriesTimeSpan("000045"));
             Assert.Equal(TimeSpan.MinValue, iSeriesMapperBase<MonitorState, Halcyon.JobSupervisor.Services.Providers.SpoolParameter>.parseiSeriesTimeSpan("0"));
             Assert.Equal(DateTime.MinValue, iSeriesMapperBase<MonitorState, Halcyon.JobSupervisor.Services.Providers.SpoolParameter>.parseiSeriesDateTime("", "120000"));

@@ -131,16 +131,30 @@ namespace Backend.Tests.Website
         [Fact]
         public void AnsweringAnInquiryClearsIt()
         {
-            var job = Id("PAYROLL", Today, "080000", 2);
+            var job = Id("REPORTS", Today, "130000", 1);
             var question = browser.Get("/Jobs/ReplyJob?jobID=" + job).Body;
 
             var answer = browser.Post("/Jobs/_ReplyJob", "jobID", job, "response", "I");
 
-            Assert.Equal("Align forms on printer PRT01. (C I R)", Browser.Text(question, "messageText"));
-            Assert.Contains("<div style=\"text-indent:-2em; margin-left:5em;\"> R -- Align the forms and try again.</div>", question);
+            Assert.Equal("Load paper in printer PRT02. (C I R)", Browser.Text(question, "messageText"));
+            Assert.Contains("<div style=\"text-indent:-2em; margin-left:5em;\"> R -- Load paper and try again.</div>", question);
             Assert.Equal(HttpStatusCode.OK, answer.Status);
             Assert.Equal("No message is waiting.", Browser.Text(browser.Get("/Jobs/ReplyJob?jobID=" + job).Body, "noMessage"));
             Assert.Equal("jobDiv-CNDC CNDC", Shown(DaysJobs(Today), job));
+        }
+
+        [Fact]
+        public void TheTodaySummaryCountsTheGroupsByStyleAndShowsTheMonitors()
+        {
+            var index = browser.Get("/Jobs/Index").Body;
+            var summary = browser.Get(WebUtility.HtmlDecode(Regex.Match(index, "id=\"summary\" data-url=\"([^\"]*)\"").Groups[1].Value)).Body;
+
+            var counts = Regex.Matches(summary, "id=\"count-(\\w+)\">\\w+: (\\d+)<").Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => int.Parse(m.Groups[2].Value));
+            Assert.Equal(1, counts["COMP"]);
+            Assert.Equal(1, counts["FAIL"]);
+            Assert.Equal(Regex.Matches(DaysJobs(Today), "class=\"group\" id=").Count, counts.Values.Sum());
+            Assert.Equal("Control monitor: active", Browser.Text(summary, "controlMonitor"));
+            Assert.Equal("Reply monitor: inactive", Browser.Text(summary, "replyMonitor"));
         }
 
         [Fact]
