@@ -19,8 +19,6 @@ namespace Halcyon.JobSupervisor.Services
 	public class JobService : JobSupervisorServiceBase<JobGroup>
 	{
 		#region [====== Constructors ======]
-		public JobService() {}
-
 		public JobService(String connectionString)
 			: base(connectionString) {}
 		#endregion
@@ -43,7 +41,7 @@ namespace Halcyon.JobSupervisor.Services
 		/// </summary>
 		public DateTime GetiSeriesTime(Int32 sessionId)
 		{
-			using (var command = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("RTVTIME", Connection))
+			using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> command = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("RTVTIME", Connection))
 			{
 				command.AddParameter(new SpoolParameter("SSN", sessionId));
 

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using Halcyon.Data.Entities;
 using Halcyon.Data.Repository;
 using Halcyon.JobSupervisor.Services.Providers;
@@ -59,7 +60,7 @@ namespace Halcyon.JobSupervisor.Services
 		/// </summary>
 		public SessionInfo StartSession(String systemName, String sessionKey, String userName, String password)
 		{
-			using (var command = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("STRSSN", Connection))
+			using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> command = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("STRSSN", Connection))
 			{
 				command.AddParameter(new SpoolParameter("SYSTEM", DbType.String, "SYSTEM", systemName));
 				command.AddParameter(new SpoolParameter("KEY", DbType.String, "KEY", sessionKey));
@@ -69,7 +70,7 @@ namespace Halcyon.JobSupervisor.Services
 				if (!command.Read())
 					throw new DataException("The server started no session.");
 
-				var record = command.DataReader;
+				DbDataReader record = command.DataReader;
 				return new SessionInfo
 				{
 					SessionId = record.GetInt32(0),
@@ -85,7 +86,7 @@ namespace Halcyon.JobSupervisor.Services
 		/// </summary>
 		public void StopSession(Int32 sessionId)
 		{
-			using (var command = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("ENDSSN", Connection))
+			using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> command = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("ENDSSN", Connection))
 			{
 				command.AddParameter(new SpoolParameter("SSN", sessionId));
 				command.ExecuteNonQuery();

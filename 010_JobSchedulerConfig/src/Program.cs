@@ -14,7 +14,7 @@ namespace JobSchedulerConfig
         public static int Main(string[] args)
         {
             Application.EnableVisualStyles();
-            var form = new JobColours { websitePath = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory() };
+            JobColours form = new JobColours { websitePath = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory() };
             if (!form.loadColours())
             {
                 MessageBox.Show("The website's stylesheets hold no job colours: " + form.websitePath, "Job colours");

@@ -1,5 +1,5 @@
 // Stand-in for the maker's socket provider: the spool wire format that this client and the job
-// scheduler stand-in share (shared/PLAN.md). One request a line: the command text, then a tab and
+// scheduler stand-in share. One request a line: the command text, then a tab and
 // NAME=VALUE for each parameter. A reply is zero or more "R" lines of tab-separated fields, closed
 // by "E" (done), "M" (more: send the command again) or "X" and a tab and an error message. Values
 // escape backslash, tab, CR and LF as \\ \t \r \n.

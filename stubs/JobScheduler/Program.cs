@@ -1,6 +1,6 @@
 // Stand-in for the IBM i job scheduler, a server that runs other machines' jobs and cannot be had
 // here. A console server on 127.0.0.1 that keeps a small schedule in memory, loaded from a data
-// file, and answers the spool commands the services send (shared/PLAN.md), and no others.
+// file, and answers the spool commands the services send (Scheduler.cs), and no others.
 // Settings: JOBSCHEDULER_PORT (default 18900) and JOBSCHEDULER_DATA (default schedule.json beside
 // the program), or the arguments --port N and --data FILE.
 using System;

@@ -13,7 +13,7 @@ namespace SqlServer
     public class TdsSession
     {
         private const int PacketSize = 4096;
-        private const byte PreLogin = 0x12, Login7 = 0x10, Rpc = 0x03, SqlBatch = 0x01, TabularResult = 0x04;
+        private const byte PreLogin = 0x12, Login7 = 0x10, Rpc = 0x03, TabularResult = 0x04;
         private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
 
         private readonly TcpClient client;
@@ -45,7 +45,6 @@ namespace SqlServer
                             case PreLogin: Write(PreLoginReply()); break;
                             case Login7: Write(LoginReply()); break;
                             case Rpc: Write(Call(message)); break;
-                            case SqlBatch: Write(Done(0xFD, 0, 0)); break;
                             default: return;
                         }
                     }
@@ -156,10 +155,7 @@ namespace SqlServer
             {
                 var reader = new TdsReader(message);
                 reader.Skip((int)reader.UInt() - 4);
-                int nameLength = reader.UShort();
-                if (nameLength == 0xFFFF)
-                    return Error(50000, "System procedures are not served here.");
-                string procedure = reader.Chars(nameLength);
+                string procedure = reader.Chars(reader.UShort());
                 reader.UShort();
 
                 var arguments = new List<KeyValuePair<string, object>>();
@@ -187,7 +183,7 @@ namespace SqlServer
             }
             catch (PostgresException e)
             {
-                return Error(e.SqlState == "23505" ? 2627 : e.SqlState == "23503" ? 547 : 50000, e.MessageText);
+                return Error(50000, e.MessageText);
             }
             catch (Exception e) when (e is NpgsqlException || e is NotSupportedException || e is InvalidOperationException)
             {

@@ -8,6 +8,7 @@ using Halcyon.Account.Services.Devices;
 using Halcyon.Account.Services.ViewModels;
 using Halcyon.JobSupervisor.Services;
 using Halcyon.JobSupervisor.Services.Login;
+using Halcyon.JobSupervisor.Services.Providers.DTOs;
 using Halcyon.Misc;
 using Halcyon.Mvc;
 using Halcyon.Mvc.Controllers;
@@ -47,8 +48,8 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
 
             try
             {
-                var service = new LoginService(ApplicationId);
-                var state = service.ValidateUser(Server.MachineName, Session.SessionID, model.UserName, model.Password, new ShortGuid(model.DeviceId));
+                LoginService service = new LoginService(ApplicationId);
+                SpoolUserState state = service.ValidateUser(Server.MachineName, Session.SessionID, model.UserName, model.Password, new ShortGuid(model.DeviceId));
                 service.SetUserState(state, model.RememberMe);
             }
             catch (DataException e)
@@ -64,7 +65,7 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
 
         public ActionResult LogOff()
         {
-            var session = ScheduledJobService.GetUserSession();
+            SpoolSession session = ScheduledJobService.GetUserSession();
             if (session != null)
                 new LoginService(ApplicationId).LogOut(session.SessionId);
             else
@@ -74,7 +75,7 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
 
         private static LogonViewModel WithDevices(LogonViewModel model)
         {
-            using (var devices = new DeviceService())
+            using (DeviceService devices = new DeviceService())
                 model.Devices = devices.SelectAll().ToList();
             model.DeviceEnabled = model.Devices.Count > 1;
             if (string.IsNullOrEmpty(model.DeviceId) && model.Devices.Count > 0)

@@ -65,7 +65,7 @@ namespace Halcyon.JobSupervisor.UI.Website.Entities
                 case SORTORDER.MESSAGETEXT: sorted = this.OrderBy(m => m.messageText, StringComparer.Ordinal).ThenBy(m => m.messageDate); break;
                 default: sorted = this.OrderBy(m => m.messageDate).ThenBy(m => m.sequence); break;
             }
-            var list = sorted.ToList();
+            List<JobMessage> list = sorted.ToList();
             if (((int)SortOrder & 1) == 1)
                 list.Reverse();
             Clear();
@@ -77,7 +77,7 @@ namespace Halcyon.JobSupervisor.UI.Website.Entities
         /// </summary>
         public JobMessages Page(Paging paging)
         {
-            var page = new JobMessages { SortOrder = SortOrder };
+            JobMessages page = new JobMessages { SortOrder = SortOrder };
             page.AddRange(this.Skip(paging.PageIndex * paging.PageSize).Take(paging.PageSize));
             return page;
         }

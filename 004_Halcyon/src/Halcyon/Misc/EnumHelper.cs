@@ -2,6 +2,7 @@ namespace Halcyon.Misc
 {
     using System;
     using System.ComponentModel;
+    using System.Reflection;
 
     /// <summary>
     /// Reads what an enum value's attributes say of it.
@@ -13,8 +14,8 @@ namespace Halcyon.Misc
         /// </summary>
         public static String GetEnumDescription(Enum value)
         {
-            var field = value.GetType().GetField(value.ToString());
-            var attributes = field == null ? new DescriptionAttribute[0] : (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);
+            FieldInfo field = value.GetType().GetField(value.ToString());
+            DescriptionAttribute[] attributes = field == null ? new DescriptionAttribute[0] : (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);
 
             return attributes.Length > 0 ? attributes[0].Description : value.ToString();
         }

@@ -13,11 +13,11 @@ namespace Halcyon.Misc
         private readonly Guid guid;
 
         /// <summary>
-        /// Reads the short form, or a Guid in any of the forms Guid parses.
+        /// Reads the short form, or a Guid in any of the forms Guid parses; null gives Empty.
         /// </summary>
         public ShortGuid(String value)
         {
-            this.guid = value != null && value.Length == 22 ? ShortGuid.Decode(value) : new Guid(value);
+            this.guid = value == null ? Guid.Empty : value.Length == 22 ? ShortGuid.Decode(value) : new Guid(value);
         }
 
         public ShortGuid(Guid guid)

@@ -14,11 +14,11 @@ namespace Halcyon.Misc
         /// </summary>
         public static IEnumerable<String> SplitIntoChunks(this String value, Int32 chunkSize, Boolean trim)
         {
-            var chunks = new List<String>();
-            var start = 0;
-            var run = 0;
+            List<String> chunks = new List<String>();
+            Int32 start = 0;
+            Int32 run = 0;
 
-            for (var i = 0; i < value.Length; i++)
+            for (Int32 i = 0; i < value.Length; i++)
             {
                 run = Char.IsWhiteSpace(value[i]) ? 0 : run + 1;
 
