@@ -183,11 +183,11 @@ namespace SqlServer
             }
             catch (PostgresException e)
             {
-                return Error(50000, e.MessageText);
+                return Error(e.MessageText);
             }
             catch (Exception e) when (e is NpgsqlException || e is NotSupportedException || e is InvalidOperationException)
             {
-                return Error(50000, e.Message);
+                return Error(e.Message);
             }
         }
 
@@ -230,10 +230,13 @@ namespace SqlServer
             return reply.ToArray();
         }
 
-        private static byte[] Error(int number, string message)
+        /// <summary>
+        /// A TDS error numbered 50000, as SQL Server numbers an error raised with its text alone.
+        /// </summary>
+        private static byte[] Error(string message)
         {
             var error = new TdsWriter();
-            error.UInt((uint)number);
+            error.UInt(50000);
             error.Byte(1);
             error.Byte(16);
             error.UShort(message.Length);
