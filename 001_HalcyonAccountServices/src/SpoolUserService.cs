@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Halcyon.Account.Services.DTOs;
 using Halcyon.Account.Services.Devices;
 using Halcyon.Misc;
@@ -10,6 +11,7 @@ using Halcyon.Security;
 using Halcyon.Security.DTOs;
 using System.Data;
 using Halcyon.Data.Interfaces;
+using Halcyon.Sockets.Provider;
 
 namespace Halcyon.Account.Services
 {
@@ -59,6 +61,20 @@ namespace Halcyon.Account.Services
                     DeviceId = device.DeviceId,
                     UserName = userName
                 };
+
+                // The device's scheduler checks the credentials (STRSSN): a refused sign-on throws
+                // with the server's message, an accepted one gives the session id.
+                using (SocketConnection connection = new SocketConnection(device.ConnectionString))
+                {
+                    SocketParameterCollection parameters = new SocketParameterCollection();
+                    parameters.Add(new SocketParameter { ParameterName = "SYSTEM", Value = systemName });
+                    parameters.Add(new SocketParameter { ParameterName = "KEY", Value = sessionKey });
+                    parameters.Add(new SocketParameter { ParameterName = "USER", Value = userName });
+                    parameters.Add(new SocketParameter { ParameterName = "PWD", Value = password });
+                    List<string[]> records = new List<string[]>();
+                    connection.Execute("STRSSN", parameters, records);
+                    session.SessionId = Convert.ToInt32(records[0][0]);
+                }
 
                 if (session.SessionId != 0)
                 {

@@ -1,7 +1,9 @@
 using System;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Halcyon.Account.Services;
 using Halcyon.Account.Services.Devices;
 using Halcyon.Misc;
 using Backend.Tests.Support;
@@ -48,6 +50,26 @@ namespace Backend.Tests.Services
                 var unknown = devices.Select(ShortGuid.NewGuid());
                 return new[] { device.Name, device.ConnectionString, (unknown == null).ToString() };
             }
+        }
+
+        private static object SignOnWithAWrongPassword()
+        {
+            try
+            {
+                new SpoolUserService(Guid.Empty).ValidateUser("SYSTEM", "key", "operator", "wrong", new ShortGuid(new Guid(Production)));
+                return "signed on";
+            }
+            catch (DataException e)
+            {
+                return e.InnerException.Message;
+            }
+        }
+
+        [Fact]
+        public void SigningOnThroughTheChosenDeviceIsRefusedForAWrongPassword()
+        {
+            using (new StandIn("mono", Path.Combine("stubs", "JobScheduler", "bin", "Debug", "net48", "JobScheduler.exe") + " --port 18900 --data " + Path.Combine("stubs", "JobScheduler", "schedule.json"), 18900))
+                Assert.Equal("User OPERATOR is not known or the password is not correct.", OwnDomain.Run<string>(SignOnWithAWrongPassword));
         }
 
         [Fact]
