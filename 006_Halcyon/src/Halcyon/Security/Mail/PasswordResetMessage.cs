@@ -10,7 +10,7 @@ namespace Halcyon.Security.Mail
         /// <summary>
         /// Initializes a new instance of the <see cref="PasswordResetMessage"/> class.
         /// </summary>
-        public PasswordResetMessage() : this(null, null, null, null, null) { }
+        public PasswordResetMessage() { }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="PasswordResetMessage"/> class.

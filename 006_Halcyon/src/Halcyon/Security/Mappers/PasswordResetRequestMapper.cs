@@ -28,8 +28,7 @@ namespace Halcyon.Security.Mappers
                 {
                     entity.RequestId = Converters.GetGuid(record, 0);
                 }
-                // A converter failure here is caught and ignored. Properties before it are already
-                // set, and later ones keep their previous values with no error raised.
+                // A converter failure here reaches the caller through the catch below.
                 if ((fieldMappings & FieldMappings.All) == FieldMappings.All)
                 {
                     entity.UserId = Converters.GetGuid(record, 1);
@@ -37,7 +36,7 @@ namespace Halcyon.Security.Mappers
                     entity.CreateDate = Converters.GetDateTime(record, 3);
                 }
             }
-            catch { }
+            catch { throw; }
         }
 
         // mapping entity to SqlParameters

@@ -26,8 +26,7 @@ namespace Halcyon.Security.Mappers
                 {
                     entity.RoleId = Converters.GetGuid(record, 0);
                 }
-                // A failing converter ends mapping silently, and properties after it keep their
-                // previous values.
+                // A failing converter's exception reaches the caller through the catch below.
                 if ((fieldMappings & FieldMappings.All) == FieldMappings.All)
                 {
                     entity.ApplicationId = Converters.GetGuid(record, 1);
@@ -44,7 +43,7 @@ namespace Halcyon.Security.Mappers
                     entity.RowNumber = Converters.GetInt(record, 6);
                 }
             }
-            catch { }
+            catch { throw; }
         }
 
         // mapping entity to SqlParameters

@@ -26,9 +26,8 @@ namespace Halcyon.Security.Mappers
                 {
                     entity.UserId = Converters.GetGuid(record, 0);
                 }
-                // Any converter exception is swallowed by the catch below. A bad column ends
-                // mapping there, and later properties keep their previous values with no error
-                // raised.
+                // A converter exception on a bad column reaches the caller through the catch
+                // below, so no half-filled user is returned.
                 if ((fieldMappings & FieldMappings.All) == FieldMappings.All)
                 {
                     entity.ApplicationId = Converters.GetGuid(record, 1);
@@ -61,7 +60,7 @@ namespace Halcyon.Security.Mappers
                     entity.RowNumber = Converters.GetInt(record, 20);
                 }
             }
-            catch { }
+            catch { throw; }
         }
 
         // mapping entity to SqlParameters

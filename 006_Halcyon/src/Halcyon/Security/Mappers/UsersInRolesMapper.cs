@@ -28,8 +28,8 @@ namespace Halcyon.Security.Mappers
             // no need to remove this try-catch block
             try
             {
-                 // Any converter exception is swallowed by the catch below. Properties set before
-                 // the failing column stay set, and later ones are left untouched.
+                 // A converter exception reaches the caller through the catch below, so no
+                 // membership with empty ids is returned.
                  if ((fieldMappings & FieldMappings.Identity) == FieldMappings.Identity)
                  {
                     entity.ApplicationId = Converters.GetGuid(record, 0);
@@ -37,7 +37,7 @@ namespace Halcyon.Security.Mappers
                     entity.UserId = Converters.GetGuid(record, 2);
                 }
             }
-            catch { }
+            catch { throw; }
         }
 
         // mapping entity to SqlParameters

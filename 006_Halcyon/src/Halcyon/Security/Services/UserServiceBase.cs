@@ -143,7 +143,7 @@ namespace Halcyon.Security.Services {
 				using(IPasswordResetRequestRepository prrRepository = new PasswordResetRequestRepository()) {
 					PasswordResetRequest request = prrRepository.Select((ShortGuid)requestId.Guid);
 
-					if (request == null || request.ApplicationId != this.applicationId || request.CreateDate.AddMinutes(10).CompareTo(DateTime.UtcNow) < 0) {
+					if (request == null || request.ApplicationId != this.applicationId || request.UserId != userId || request.CreateDate.AddMinutes(10).CompareTo(DateTime.UtcNow) < 0) {
 						throw new DataException(Strings.Security.Application.InvalidRequest);
 					} else {
 						SaltedHash hash = new SaltedHash(new SHA256Managed(), 0);
@@ -239,7 +239,7 @@ namespace Halcyon.Security.Services {
 
                 return state;
 			} catch (Exception ex) {
-				throw new DataException(ex.Message);
+				throw new DataException(ex.Message, ex);
 			}
 		}
 

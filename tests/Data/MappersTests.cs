@@ -1,0 +1,31 @@
+using System;
+using System.Data;
+using Halcyon.Data;
+using Halcyon.Security.Mappers;
+using Xunit;
+
+namespace Backend.Tests.Data
+{
+    public class MappersTests
+    {
+        private static IDataReader Row(params object[] values)
+        {
+            var table = new DataTable();
+            foreach (var value in values)
+                table.Columns.Add("c" + table.Columns.Count, value == DBNull.Value ? typeof(string) : value.GetType());
+            table.Rows.Add(values);
+            var reader = table.CreateDataReader();
+            reader.Read();
+            return reader;
+        }
+
+        [Fact]
+        public void AUserRowWithAMissingCreateDateIsAnErrorNotAHalfFilledUser()
+        {
+            var row = Row(Guid.NewGuid(), Guid.NewGuid(), "operator", "hash", "Ann", "Lee", (short)0, "ann@example.com", true, false,
+                DBNull.Value, DBNull.Value, DBNull.Value, 3, DBNull.Value, 0, DBNull.Value, DBNull.Value, DBNull.Value);
+
+            Assert.ThrowsAny<Exception>(() => new UserMapper().MapFields(row, FieldMappings.Select));
+        }
+    }
+}
