@@ -64,7 +64,16 @@ namespace Halcyon.Data.Infrastructure
 			// currentScope keeps its earlier value.
 			connection = new TConnection ();
 			connection.ConnectionString = connectionString.ToString (connectionTimeout);
-			connection.Open ();
+			try
+				{
+				connection.Open ();
+				}
+			catch
+				{
+				// No scope exists for the caller to dispose, so the connection is released here.
+				connection.Dispose ();
+				throw;
+				}
 			// Ended in an explicit Dispose, which must therefore run on this same thread.
 			System.Threading.Thread.BeginThreadAffinity ();
 			currentScope = this;

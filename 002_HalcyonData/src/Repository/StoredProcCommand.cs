@@ -52,9 +52,10 @@ namespace Halcyon.Data.Repository
 
             command.CommandText = this.storedProc;
             // The command gets twice the connection's timeout; for example, a connection timeout
-            // of 30 gives a command timeout of 60. The connection must be non-null because it is
-            // dereferenced here.
-            command.CommandTimeout = connection.ConnectionTimeout * 2;
+            // of 30 gives a command timeout of 60. Without a connection the command keeps its
+            // default timeout.
+            if (connection != null)
+                command.CommandTimeout = connection.ConnectionTimeout * 2;
             command.CommandType = CommandType.StoredProcedure;
             command.Connection = this.connection;
 

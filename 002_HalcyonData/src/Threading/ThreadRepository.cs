@@ -35,6 +35,7 @@ namespace Halcyon.Data.Threading
         /// <summary>
         /// A single lock guards the one repository instance. Lock hands out the repository only
         /// after the lock is acquired, and every Lock must be paired with Unlock of the same type.
+        /// The lock supports recursion, so nested pairs on one thread each enter and exit it once.
         /// </summary>
         private ReaderWriterLockSlim listLock;
         #endregion
@@ -47,7 +48,7 @@ namespace Halcyon.Data.Threading
         public ThreadRepository()
             : base()
         {
-            listLock = new ReaderWriterLockSlim();
+            listLock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
             repository = new TRepository();
         }
         #endregion
@@ -62,26 +63,22 @@ namespace Halcyon.Data.Threading
             switch (lockType)
             {
                 case LockType.UpgradeableRead:
-                    // The lock is created with the default no-recursion policy, so an upgradeable
-                    // lock cannot be taken while a read or write lock is held. Re-entry when the
-                    // upgradeable lock is already held is skipped, so nested Lock calls take it
-                    // only once.
+                    // An upgradeable lock cannot be taken while a read or write lock is held.
+                    // Nested Lock calls enter it again, so each is undone by its own Unlock.
                     if (listLock.IsReadLockHeld)
                         throw new LockRecursionException("Cannot Enter Upgradeable Read Lock [Read Lock Already Held");
                     else if (listLock.IsWriteLockHeld)
                         throw new LockRecursionException("Cannot Enter Upgradeable Read Lock [Write Lock Already Held");
 
-                    if (!listLock.IsUpgradeableReadLockHeld)
-                        listLock.EnterUpgradeableReadLock();
+                    listLock.EnterUpgradeableReadLock();
 
                     break;
                 case LockType.Write:
                     // A read lock can never be upgraded. Holding the upgradeable lock, this enters
-                    // the write lock to upgrade. Entry is skipped when the write lock is already
-                    // held on its own.
+                    // the write lock to upgrade; a write lock already held is entered again.
                     if (listLock.IsReadLockHeld)
                         throw new LockRecursionException("Cannot Enter Write Lock [Non-Upgradeable Read Lock Already Held");
-                    else if (!(!listLock.IsUpgradeableReadLockHeld && listLock.IsWriteLockHeld))
+                    else
                         listLock.EnterWriteLock();
 
                     break;
@@ -90,8 +87,9 @@ namespace Halcyon.Data.Threading
                         throw new LockRecursionException("Cannot Enter Read Lock [Upgradeable Read Lock Already Held");
 
                     // Under a write lock the read is already covered, so no read lock is taken.
-                    // The matching Unlock then finds no read lock and does nothing.
-                    if (!listLock.IsReadLockHeld && !listLock.IsWriteLockHeld)
+                    // The matching Unlock then finds no read lock and does nothing. A nested read
+                    // enters the read lock again.
+                    if (!listLock.IsWriteLockHeld)
                         listLock.EnterReadLock();
 
                     break;

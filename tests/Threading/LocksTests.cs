@@ -1,0 +1,44 @@
+using System;
+using System.Data.SqlClient;
+using System.Threading;
+using Backend.Tests.Data;
+using Halcyon.Data.Threading;
+using Halcyon.Sql.Repository;
+using Halcyon.Threading;
+using Xunit;
+
+namespace Backend.Tests.Threading
+{
+    public class PlainRepository : DeviceLikeRepository
+    {
+        public PlainRepository() : base(-1) { }
+    }
+
+    public class Repositories : ThreadRepository<SqlDataAdapter, SqlCommandWrapper, SqlCommand, SqlConnection, Row, SqlParameter, PlainRepository, TestConnectionString> { }
+
+    public class LocksTests
+    {
+        /// <summary>
+        /// Each kind of lock taken twice on one thread and unlocked once is still held: the lock
+        /// it refuses is still refused, and the outer unlock releases it.
+        /// </summary>
+        private static void NestedPairsHoldUntilTheOuterUnlock(Action<LockType> takeLock, Action<LockType> unlock)
+        {
+            foreach (LockType type in new[] { LockType.Read, LockType.UpgradeableRead, LockType.Write })
+            {
+                takeLock(type);
+                takeLock(type);
+                unlock(type);
+                Assert.Throws<LockRecursionException>(() => takeLock(type == LockType.UpgradeableRead ? LockType.Read : LockType.UpgradeableRead));
+                unlock(type);
+            }
+        }
+
+        [Fact]
+        public void NestedRepositoryLocksHoldUntilTheOuterUnlock()
+        {
+            using (Repositories repositories = new Repositories())
+                NestedPairsHoldUntilTheOuterUnlock(type => repositories.Lock(type), repositories.Unlock);
+        }
+    }
+}
