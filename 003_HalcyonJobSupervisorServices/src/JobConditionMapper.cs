@@ -54,17 +54,17 @@ namespace Halcyon.JobSupervisor.Services
 
 			// Field 1 holds the number of condition blocks; field 0 is skipped.
 			ushort count = Convert.ToUInt16(values[1]);
-			// entity is passed by value, so a JobConditions created here is not seen by the
-			// caller; the loop then fills only this local object.
-			if (entity == null)
-				entity = new JobConditions((uint)count);
+			// The mapper hands in a new JobConditions whose array is not made yet; it gets one
+			// slot per condition of the first record.
+			if (entity.conditions == null)
+				entity.conditions = new JobCondition[count];
 
 			for (int index = 0; index < count; index++)
 			{
 				condition = new JobCondition();
-				// Blocks start at field 2 and are stepped 24 fields apart, e.g. the second block
-				// starts at 26, yet each block reads fields up to offset + 26.
-				offset = Convert.ToUInt16((index * 24) + 2);
+				// Blocks start at field 2 and are stepped 27 fields apart, one per field of
+				// JobConditionFields, e.g. the second block starts at 29.
+				offset = Convert.ToUInt16((index * 27) + 2);
 
 				condition.condition = JobCondition.ConditionFromiSeriesString(values[offset]);
 				condition.system = values[offset + 1];

@@ -27,8 +27,9 @@ namespace Halcyon.JobSupervisor.Services
 		protected override void MapToEntity(IDataRecord record, JobMessage entity, FieldMappings fieldMappings)
 		{
 			string[] data = new string[record.FieldCount];
-			// Every column must be a string or GetValues throws.
-			record.GetValues(data);
+			// Each column is read as its text; a database null stays null.
+			for (int i = 0; i < data.Length; i++)
+				data[i] = record.IsDBNull(i) ? null : Convert.ToString(record.GetValue(i));
 			entity.messageDate = parseiSeriesDateTime(data[(int)JobMessageFields.DATE], data[(int)JobMessageFields.TIME]);
 			// A negative or non-numeric sequence makes Convert.ToUInt32 throw.
 			entity.sequence = Convert.ToUInt32(data[(int)JobMessageFields.SEQ]);

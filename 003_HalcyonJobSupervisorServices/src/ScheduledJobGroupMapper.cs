@@ -109,7 +109,7 @@ namespace Halcyon.JobSupervisor.Services
 					{
 						// "-1" and "0" mean no start time; the parsed time gets the date of the
 						// current group's schedule when a group is known.
-						jobEntry.StartTime = parseiSeriesTime(Converters.GetString(record, parseIndex + 7));
+						jobEntry.StartTime = parseiSeriesTime(record, parseIndex + 7);
 
 						if (jobGroup != null)
 							jobEntry.StartTime = jobGroup.ScheduleTime.Date + jobEntry.StartTime.TimeOfDay;
@@ -118,7 +118,7 @@ namespace Halcyon.JobSupervisor.Services
 					if (Converters.GetString(record, parseIndex + 8) != "-1" &&
 							Converters.GetString(record, parseIndex + 8) != "0")
 					{
-						jobEntry.EndTime = parseiSeriesTime(Converters.GetString(record, parseIndex + 8));
+						jobEntry.EndTime = parseiSeriesTime(record, parseIndex + 8);
 
 						if (jobGroup != null)
 							jobEntry.EndTime = jobGroup.ScheduleTime.Date + jobEntry.EndTime.TimeOfDay;

@@ -111,7 +111,9 @@ namespace Halcyon.JobSupervisor.Services
 		/// <returns></returns>
 		public static DateTime parseiSeriesTime(IDataRecord record, int timeFieldOffset)
 		{
-			return parseiSeriesTime(Converters.GetString(record, timeFieldOffset));
+			// The host drops an *HMS value's leading zeros; restoring all six keeps "1500" at
+			// 00:15:00 instead of reading it as *HM.
+			return parseiSeriesTime(Converters.GetString(record, timeFieldOffset).PadLeft(6, '0'));
 		}
 
 		/// <summary>
@@ -162,7 +164,8 @@ namespace Halcyon.JobSupervisor.Services
 		/// <returns></returns>
 		public static TimeSpan parseiSeriesTimeSpan(IDataRecord record, int timeFieldOffset)
 		{
-			return parseiSeriesTimeSpan(Converters.GetString(record, timeFieldOffset));
+			// As for parseiSeriesTime: "130" is 1 minute 30 seconds, not 1 hour 30 minutes.
+			return parseiSeriesTimeSpan(Converters.GetString(record, timeFieldOffset).PadLeft(6, '0'));
 		}
 
 		/// <summary>

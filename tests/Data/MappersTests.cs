@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Halcyon.Data;
+using Halcyon.JobSupervisor.Services;
 using Halcyon.Security.Mappers;
 using Xunit;
 
@@ -26,6 +27,16 @@ namespace Backend.Tests.Data
                 DBNull.Value, DBNull.Value, DBNull.Value, 3, DBNull.Value, 0, DBNull.Value, DBNull.Value, DBNull.Value);
 
             Assert.ThrowsAny<Exception>(() => new UserMapper().MapFields(row, FieldMappings.Select));
+        }
+
+        [Fact]
+        public void AMessageRowWithNoHelpAndANumericSequenceMaps()
+        {
+            var message = new MessageMapper().MapFields(Row("20261214", "020000", 3, "HJS0001", "Group NIGHTLY started.", DBNull.Value), FieldMappings.Read);
+
+            Assert.Equal(new DateTime(2026, 12, 14, 2, 0, 0), message.messageDate);
+            Assert.Equal(3u, message.sequence);
+            Assert.Equal("", message.messageHelp);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace Backend.Tests.Services
         {
             using (var server = new ScriptedSpoolServer(
                 new[] { Batch(Group("A", "NIGHTLY", "20000", "130", "*NOMAX"), Job("A", "NIGHTLY", "1", "20000", "20500", "0", "*-COMP")), "M" },
-                new[] { Batch(Group("A", "BACKUP", "233000"), Job("A", "NIGHTLY", "2", "20000", "001500", "-1", "RUN")), Record(""), "E" }))
+                new[] { Batch(Group("A", "BACKUP", "233000"), Job("A", "NIGHTLY", "2", "20000", "1500", "-1", "RUN")), Record(""), "E" }))
             using (var service = new ScheduledJobService(server.ConnectionString))
             {
                 var list = service.SelectJobsList(7, Day, false);
@@ -42,7 +42,7 @@ namespace Backend.Tests.Services
                 var nightly = list.Groups[0];
                 Assert.Equal(Day.AddHours(2), nightly.ScheduleTime);
                 Assert.True(nightly.Repeat);
-                Assert.Equal(new TimeSpan(1, 30, 0), nightly.RepeatInterval);
+                Assert.Equal(new TimeSpan(0, 1, 30), nightly.RepeatInterval);
                 Assert.Equal(DateTime.MinValue, nightly.RepeatUntil);
 
                 // The second job arrives after BACKUP and is put back into its own group.
@@ -53,6 +53,24 @@ namespace Backend.Tests.Services
                 Assert.Equal(DateTime.MinValue, nightly.Jobs[0].EndTime);
                 Assert.Equal(Day.AddMinutes(15), nightly.Jobs[1].StartTime);
                 Assert.Empty(list.Groups[1].Jobs);
+            }
+        }
+
+        private static string[] Condition(string condition, string group, string maximumStatus)
+        {
+            return new[] { condition, "SYS", group, "1", "C", "*NONE", "", "N", "-1", "", "N", "", "", "N", "0", "0", "0", "", "N", "0", "", "N", "", "", "Y", "130", maximumStatus };
+        }
+
+        [Fact]
+        public void EachConditionOfAJobIsReadFromItsOwnBlock()
+        {
+            using (var server = new ScriptedSpoolServer(new[] { Record(new[] { "", "2" }.Concat(Condition("IF", "NIGHTLY", "*FAIL")).Concat(Condition("AND", "BACKUP", "*HLD")).ToArray()), "E" }))
+            using (var service = new ScheduledJobService(server.ConnectionString))
+            {
+                var conditions = service.RetrieveJobConditions(7, Day.AddHours(13), "REPORTS", 1);
+
+                Assert.Equal(new[] { "NIGHTLY", "BACKUP" }, conditions.Select(c => c.group));
+                Assert.Equal(new[] { "*FAIL", "*HLD" }, conditions.Select(c => c.maximumStatus));
             }
         }
 

@@ -15,16 +15,13 @@ namespace Halcyon.JobSupervisor.Services.Providers.DTOs
 		public string TimeZoneName { get { return timezoneName; } set { timezoneName = value; } }
 
 
-		/// <summary>
-		/// TimeZoneName is not copied, so a clone always carries a null time zone name whatever the
-		/// source held.
-		/// </summary>
 		public object Clone()
 		{
 			SessionInfo clone = new SessionInfo();
 			clone.DefaultTemplate = this.DefaultTemplate;
 			clone.MandatoryTemplate = this.MandatoryTemplate;
 			clone.SessionId = this.SessionId;
+			clone.TimeZoneName = this.TimeZoneName;
 			return clone;
 		}
 	}
