@@ -65,7 +65,7 @@ namespace Halcyon.Logging
             Logger.lockedLevel = new Level(55000, "Locked");
             Logger.errorLevel = new Level(70000, "Error");
             Logger.prohibitedLevel = new Level(80000, "Prohibited");
-            Logger.criticalLevel = new Level(11000, "Critical");
+            Logger.criticalLevel = new Level(90000, "Critical");
             Logger.logLevel = new Level(40000, "Log");
 
             // Stays false until Initialize has configured log4net and registered the levels.
