@@ -74,9 +74,9 @@ namespace Halcyon.Mvc.Helpers
 			// htmlAttributes is ignored.
 			form.MergeAttributes(new RouteValueDictionary(htmlAttributes));
 
-			// get drop down list
-			form.InnerHtml = label == null ?
-			                                                                                                                        " " + htmlHelper.DropDownListFor(expression, selectList, new { onchange = "this.form.submit()" }).ToString() : HttpUtility.HtmlEncode(label);
+			// get drop down list, after the encoded label when there is one
+			form.InnerHtml = (label == null ? "" : HttpUtility.HtmlEncode(label)) +
+			                                                                                                                        " " + htmlHelper.DropDownListFor(expression, selectList, new { onchange = "this.form.submit()" }).ToString();
 
 			// return result
 			return new MvcHtmlString(form.ToString());
@@ -277,14 +277,15 @@ namespace Halcyon.Mvc.Helpers
 		public static IEnumerable<SelectListItem> ToSelectList(this string[] array, int selected)
 		{
 			// The query is lazy and is re-evaluated each time it is enumerated.
-			return from item in array.Cast<string>()
+			return from index in Enumerable.Range(0, array.Length)
 			       select new SelectListItem
 			       {
 				       // For example, {"a","b"} with selected 1 gives values "0" and "1", with "b"
-				       // selected. An out-of-range selected marks nothing.
-				       Selected = Array.IndexOf(array, item) == selected,
-				       Text = item.ToString(),
-				       Value = Array.IndexOf(array, item).ToString()
+				       // selected; a repeated entry keeps its own position. An out-of-range
+				       // selected marks nothing.
+				       Selected = index == selected,
+				       Text = array[index].ToString(),
+				       Value = index.ToString()
 			       };
 		}
 	}

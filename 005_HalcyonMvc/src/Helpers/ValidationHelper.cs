@@ -268,8 +268,9 @@ namespace Halcyon.Mvc.Helpers
 				}
 				else
 				{
-					// Without the wrapper, divId is not used and htmlAttributes are never applied,
-					// so a bare ul is returned. That ul may be empty.
+					// Without the wrapper, divId is not used and the htmlAttributes go on the bare
+					// ul that is returned. That ul may be empty.
+					unordered.MergeAttributes(new RouteValueDictionary(htmlAttributes));
 					return MvcHtmlString.Create(unordered.ToString());
 				}
 			}

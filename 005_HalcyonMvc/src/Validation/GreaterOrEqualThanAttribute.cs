@@ -99,7 +99,7 @@ namespace Halcyon.Mvc.Validation
             // The browser needs a matching adapter registered for this rule type or no client
             // check runs.
             yield return new ModelClientValidationGreaterOrEqualThanRule(
-                FormatErrorMessage(metadata.DisplayName), 
+                FormatErrorMessage(metadata.GetDisplayName()), 
                 OtherProperty);
         }
     }
