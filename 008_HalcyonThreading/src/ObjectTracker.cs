@@ -50,35 +50,33 @@ namespace Halcyon.Threading
 
         private T Lock(LockType lockType)
         {
-            // The Is*Held checks refer to the calling thread only. A ReaderWriterLockSlim built
-            // with the default constructor refuses recursion, so each case either reuses a lock
-            // already covering the request or throws for a combination the lock would refuse.
+            // The Is*Held checks refer to the calling thread only. The lock supports recursion, so
+            // a nested guard enters it again and its Dispose undoes only that entry; a combination
+            // the lock would refuse throws.
             switch (lockType)
             {
                 // A read lock cannot be upgraded, so read followed by upgradeable is refused; an
-                // upgradeable lock already held is reused without entering again.
+                // upgradeable lock already held is entered again.
                 case LockType.UpgradeableRead:
                     if (this.objectLock.IsReadLockHeld)
                         throw new LockRecursionException("Cannot Enter Upgradeable Read Lock [Read Lock Already Held]");
                     if (this.objectLock.IsWriteLockHeld)
                         throw new LockRecursionException("Cannot Enter Upgradeable Read Lock [Write Lock Already Held]");
-                    if (!this.objectLock.IsUpgradeableReadLockHeld)
-                        this.objectLock.EnterUpgradeableReadLock();
+                    this.objectLock.EnterUpgradeableReadLock();
                     break;
                 case LockType.Write:
                     if (this.objectLock.IsReadLockHeld)
                         throw new LockRecursionException("Cannot Enter Write Lock [Non-Upgradeable Read Lock Already Held]");
                     // With the upgradeable lock held this upgrades to write; a write lock already
-                    // held is reused as is.
-                    if (this.objectLock.IsUpgradeableReadLockHeld || !this.objectLock.IsWriteLockHeld)
-                        this.objectLock.EnterWriteLock();
+                    // held is entered again.
+                    this.objectLock.EnterWriteLock();
                     break;
                 default:
                     if (this.objectLock.IsUpgradeableReadLockHeld)
                         throw new LockRecursionException("Cannot Enter Read Lock [Upgradeable Read Lock Already Held]");
                     // A write lock already covers reading, so no read lock is entered under it,
-                    // and the matching Unlock skips the exit.
-                    if ((!this.objectLock.IsReadLockHeld) && (!this.objectLock.IsWriteLockHeld))
+                    // and the matching Unlock skips the exit. A nested read enters it again.
+                    if (!this.objectLock.IsWriteLockHeld)
                         this.objectLock.EnterReadLock();
                     break;
             }
@@ -187,7 +185,7 @@ namespace Halcyon.Threading
             // T is created here with its parameterless constructor; callers never supply or
             // replace the instance.
             this.locked = new T();
-            this.objectLock = new ReaderWriterLockSlim();
+            this.objectLock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
         }
 
         ~ObjectLock()
@@ -256,7 +254,7 @@ namespace Halcyon.Threading
         public ThreadList()
         {
             this.list = new List<T>();
-            this.listLock = new ReaderWriterLockSlim();
+            this.listLock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
         }
 
         ~ThreadList()
@@ -275,15 +273,15 @@ namespace Halcyon.Threading
                 case LockType.UpgradeableRead:
                     if (this.listLock.IsReadLockHeld) throw new LockRecursionException("Cannot Enter Upgradeable Read Lock [Read Lock Already Held");
                     if (this.listLock.IsWriteLockHeld) throw new LockRecursionException("Cannot Enter Upgradeable Read Lock [Write Lock Already Held");
-                    if (!this.listLock.IsUpgradeableReadLockHeld) this.listLock.EnterUpgradeableReadLock(); 
+                    this.listLock.EnterUpgradeableReadLock();
                     break;
                 case LockType.Write:
                     if (this.listLock.IsReadLockHeld) throw new LockRecursionException("Cannot Enter Write Lock [Non-Upgradeable Read Lock Already Held");
-                    if (this.listLock.IsUpgradeableReadLockHeld || !this.listLock.IsWriteLockHeld) this.listLock.EnterWriteLock();
+                    this.listLock.EnterWriteLock();
                     break;
                 default:
                     if (this.listLock.IsUpgradeableReadLockHeld) throw new LockRecursionException("Cannot Enter Read Lock [Upgradeable Read Lock Already Held");
-                    if ((!this.listLock.IsReadLockHeld) && (!this.listLock.IsWriteLockHeld)) this.listLock.EnterReadLock();
+                    if (!this.listLock.IsWriteLockHeld) this.listLock.EnterReadLock();
                     break;
             }
             // Returns the stored list itself, so it must only be used until the matching Unlock.

@@ -40,5 +40,17 @@ namespace Backend.Tests.Threading
             using (Repositories repositories = new Repositories())
                 NestedPairsHoldUntilTheOuterUnlock(type => repositories.Lock(type), repositories.Unlock);
         }
+
+        [Fact]
+        public void NestedGuardsAndListLocksHoldUntilTheOuterUnlock()
+        {
+            using (ObjectLock<object> objectLock = new ObjectLock<object>())
+            {
+                System.Collections.Generic.Stack<ObjectGuard<object>> guards = new System.Collections.Generic.Stack<ObjectGuard<object>>();
+                NestedPairsHoldUntilTheOuterUnlock(type => guards.Push(objectLock.Lock(type)), type => guards.Pop().Dispose());
+            }
+            using (ThreadList<object> list = new ThreadList<object>())
+                NestedPairsHoldUntilTheOuterUnlock(type => list.Lock(type), list.Unlock);
+        }
     }
 }

@@ -112,9 +112,10 @@ namespace Halcyon.Threading.Workers
                 // Active unchanged.
                 this.workerThread.Start();
                 
-                // Pumps Windows messages while waiting, so a call from the UI thread does not
-                // freeze the window.
-                while (!this.workerThread.IsAlive)
+                // Pumps Windows messages while waiting for the thread to leave the unstarted
+                // state, so a call from the UI thread does not freeze the window. A thread that
+                // has already ended has left it too.
+                while ((this.workerThread.ThreadState & ThreadState.Unstarted) != 0)
                 {
                     Application.DoEvents();
                 }
