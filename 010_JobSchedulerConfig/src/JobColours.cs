@@ -185,12 +185,13 @@ namespace JobSchedulerConfig
             lblGroupText.BackColor = jobGroupColours[sLabelName].text;
             lblGroupText.Tag = sLabelName;
 
-            chkBoldSummary.Checked = jobGroupSummaryColours[sLabelName].bold;
+            // Each Tag is set before Checked, so the CheckedChanged handlers write to this group.
             chkBoldSummary.Tag = sLabelName;
+            chkBoldSummary.Checked = jobGroupSummaryColours[sLabelName].bold;
             // Reverse is not stored anywhere. It is inferred as any summary background other than
             // White, which is also the colour parseColor falls back to.
-            chkReverseSummary.Checked = jobGroupSummaryColours[sLabelName].background != Color.White;
             chkReverseSummary.Tag = sLabelName;
+            chkReverseSummary.Checked = jobGroupSummaryColours[sLabelName].background != Color.White;
         }
 
         private void jobLabel_Click(object sender, EventArgs e)
@@ -200,8 +201,8 @@ namespace JobSchedulerConfig
             lblJobBorder.Tag = sLabelName;
             lblJobText.BackColor = jobEntryColours[sLabelName].text;
             lblJobText.Tag = sLabelName;
-            chkJobBoldText.Checked = jobEntryColours[sLabelName].bold;
             chkJobBoldText.Tag = sLabelName;
+            chkJobBoldText.Checked = jobEntryColours[sLabelName].bold;
         }
 
         private Color showColourPicker(Color originalColor)
@@ -219,8 +220,8 @@ namespace JobSchedulerConfig
         }
 
         /// <summary>
-        /// Returns White when an rgb or rgba value does not match the pattern. Everything else, hex
-        /// values included, goes to Color.FromName.
+        /// Returns White when an rgb or rgba value does not match the pattern. Hex values such as
+        /// #C80000 go to ColorTranslator.FromHtml, everything else to Color.FromName.
         /// </summary>
         private Color parseColor(String colourString)
         {
@@ -238,6 +239,10 @@ namespace JobSchedulerConfig
                     // Color.FromArgb throw ArgumentException.
                     fromStyle = Color.FromArgb(Convert.ToInt16(rgbMatch.Groups[1].Value), Convert.ToInt16(rgbMatch.Groups[2].Value), Convert.ToInt16(rgbMatch.Groups[3].Value));
                 }
+            }
+            else if (colourString.StartsWith("#"))
+            {
+                fromStyle = ColorTranslator.FromHtml(colourString);
             }
             else
             {

@@ -65,10 +65,28 @@ namespace Backend.Tests.Config
                 Assert.True(Find<CheckBox>(form, "chkJobBoldText").Checked);
                 Click(Find<Label>(form, "lblJobCNDC"));
                 Assert.False(Find<CheckBox>(form, "chkJobBoldText").Checked);
+                Click(Find<Label>(form, "lblJobERRC"));
+                Assert.True(Find<CheckBox>(form, "chkJobBoldText").Checked);
                 Assert.Equal(Color.FromArgb(200, 0, 0).ToArgb(), Find<Label>(form, "lblJobERRC").ForeColor.ToArgb());
                 Assert.Equal(Color.White.ToArgb(), Find<Label>(form, "lblJobERRC").BackColor.ToArgb());
                 Assert.Equal(Color.FromArgb(0, 128, 0).ToArgb(), Find<Label>(form, "lblGroupRUN").BackColor.ToArgb());
                 Assert.Equal(Color.White.ToArgb(), Find<Label>(form, "lblGroupRUN").ForeColor.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void AGroupsSummarySettingsStayWithItWhenAnotherGroupIsPicked()
+        {
+            using (var form = Open(CopyOfSite()))
+            {
+                Click(Find<Label>(form, "lblGroupFAIL"));
+                Find<CheckBox>(form, "chkBoldSummary").Checked = true;
+                Find<CheckBox>(form, "chkReverseSummary").Checked = true;
+                Click(Find<Label>(form, "lblGroupRUN"));
+                Click(Find<Label>(form, "lblGroupFAIL"));
+
+                Assert.True(Find<CheckBox>(form, "chkBoldSummary").Checked);
+                Assert.True(Find<CheckBox>(form, "chkReverseSummary").Checked);
             }
         }
 
