@@ -27,21 +27,23 @@ namespace Halcyon.JobSupervisor.UI.Website
 
 				if (i > -1)
 				{
-					// Each new &B, &N or &P first closes the open div, so blocks never nest and at
-					// most one is open.
-					if (divcounter > 0 && "BNP".Contains(_message.Substring(i + 1, 1)))
+					// The letter after the '&'; a trailing '&' has none.
+					string code = i + 1 < _message.Length ? _message.Substring(i + 1, 1) : "";
+
+					// Each new &B, &N or &P first writes the text before it and closes the open div,
+					// so blocks never nest and at most one is open.
+					if (code != "" && "BNP".Contains(code))
 					{
-						ret += WebUtility.HtmlEncode(_message.Substring(s, i - s)) + "</div>";
-						divcounter--;
+						ret += WebUtility.HtmlEncode(_message.Substring(s, i - s)) + ((divcounter > 0) ? "</div>" : "");
+						if (divcounter > 0) divcounter--;
 					}
 
-					switch (_message.Substring(i + 1, 1))
+					switch (code)
 					{
 						case "B" :
 							divcounter++;
 							ret += "<div style=\"text-indent:-2em; margin-left:5em;\">";
-							// Skips the code letter; an unknown code keeps its '&' as text because
-							// s stays at the '&'.
+							// Skips the code letter.
 							i++;
 							break;
 
@@ -58,6 +60,8 @@ namespace Halcyon.JobSupervisor.UI.Website
 							break;
 
 						default :
+							// An unknown code keeps the text before it and its '&' as text.
+							ret += WebUtility.HtmlEncode(_message.Substring(s, i + 1 - s));
 							break;
 					}
 

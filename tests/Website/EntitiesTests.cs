@@ -17,6 +17,7 @@ namespace Backend.Tests.Website
                 + "<div style=\"text-indent:-2em; margin-left:5em;\"> R -- Retry.</div>", html);
             Assert.Equal("<div style=\"text-indent:-2em; margin-left:3em;\"> a &lt; b</div>", new MessageString("&N a < b").ToHTML());
             Assert.Equal("", new MessageString(null).ToHTML());
+            Assert.Equal("Tape full. <div style=\"text-indent:-2em; margin-left:3em;\"> R &amp; D &amp;</div>", new MessageString("Tape full. &N R & D &").ToHTML());
         }
 
         private static Inquiry Asking(string text)

@@ -240,8 +240,8 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
             MyMutex.WaitOne();
             try
             {
-                // This is the shared cached instance; callers that enumerate it outside the mutex
-                // should clone it first, as _MessageLogs does.
+                // The cached list is never changed in place: changes go into a copy that replaces
+                // it, so a request still rendering the list it was handed never sees it change.
                 jobs = (ScheduledJobsList)HttpContext.Cache[cacheName];
                 using (ScheduledJobService client = new ScheduledJobService(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().ConnectionString))
                 {
@@ -259,6 +259,8 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
                 }
                 else
                 {
+                    jobs = (ScheduledJobsList)jobs.Clone();
+                    HttpContext.Cache[cacheName] = jobs;
                     // ItemStatus on each group and job: "A" adds, "D" deletes by ID or JobNumber
                     // and is ignored if not found, "C" and "U" update in place. A "C" or "U" for
                     // an unknown group or job is added instead.
@@ -285,6 +287,7 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
                                         // it is; Forecast is always overwritten.
                                         if (group.Status != null) jobs.Groups[index].Status = group.Status;
                                         jobs.Groups[index].Forecast = group.Forecast;
+                                        jobs.Groups[index].Jobs = new List<Services.ScheduledJobEntry>(jobs.Groups[index].Jobs);
                                         foreach (var job in group.Jobs)
                                             switch (job.ItemStatus)
                                             {
@@ -333,8 +336,9 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
             finally
             {
                 // Runs on every path, including the early return and rethrows, so a failed fetch
-                // never leaves the mutex held.
+                // never leaves the mutex held, nor its handle open.
                 MyMutex.ReleaseMutex();
+                MyMutex.Dispose();
             }
             return jobs;
         }
