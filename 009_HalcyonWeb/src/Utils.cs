@@ -16,8 +16,10 @@ namespace Halcyon.Web {
         }
         public static string GetEnumDesc(Enum e) {
             // Looks up the field named by ToString, so a combined flags value or an undefined
-            // number finds no field and vField is null.
+            // number finds no field and its text is returned as it is.
             var vField = e.GetType().GetField(e.ToString());
+            if (vField == null)
+                return e.ToString();
             var vAttributes = (DescriptionAttribute[])vField.GetCustomAttributes(typeof(DescriptionAttribute), false);
             // Without a Description attribute the plain enum name is returned.
             if (vAttributes.Length > 0) {

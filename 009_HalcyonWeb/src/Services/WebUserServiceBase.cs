@@ -139,8 +139,9 @@ namespace Halcyon.Web.Services {
                 if (mode == ValidationMode.Modify)
                     original = repository.Select(entity.UserId);
                 // The name uniqueness check runs on create, or on modify only when the stored user
-                // differs from the entity as judged by Equals.
-                if ((mode == ValidationMode.Create || (original != null && !original.Equals(entity))) && repository.SelectByName(applicationId, entity.UserName) != null)
+                // differs from the entity as judged by Equals. The user's own id is left out of the
+                // lookup, so a user is never a duplicate of itself.
+                if ((mode == ValidationMode.Create || (original != null && !original.Equals(entity))) && repository.SelectByName(applicationId, entity.UserName, entity.UserId) != null)
                     validationDictionary.AddError("UserName", Strings.Security.User.UserNameExists);
                 return validationDictionary.IsValid;
             }
