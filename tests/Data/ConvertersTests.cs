@@ -7,7 +7,7 @@ namespace Backend.Tests.Data
 {
     public class ConvertersTests
     {
-        private static IDataRecord Record(params object[] values)
+        internal static IDataRecord Record(params object[] values)
         {
             var table = new DataTable();
             foreach (var value in values)

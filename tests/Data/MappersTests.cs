@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using Halcyon.Data;
 using Halcyon.JobSupervisor.Services;
 using Halcyon.Security.Mappers;
@@ -9,21 +8,10 @@ namespace Backend.Tests.Data
 {
     public class MappersTests
     {
-        private static IDataReader Row(params object[] values)
-        {
-            var table = new DataTable();
-            foreach (var value in values)
-                table.Columns.Add("c" + table.Columns.Count, value == DBNull.Value ? typeof(string) : value.GetType());
-            table.Rows.Add(values);
-            var reader = table.CreateDataReader();
-            reader.Read();
-            return reader;
-        }
-
         [Fact]
         public void AUserRowWithAMissingCreateDateIsAnErrorNotAHalfFilledUser()
         {
-            var row = Row(Guid.NewGuid(), Guid.NewGuid(), "operator", "hash", "Ann", "Lee", (short)0, "ann@example.com", true, false,
+            var row = ConvertersTests.Record(Guid.NewGuid(), Guid.NewGuid(), "operator", "hash", "Ann", "Lee", (short)0, "ann@example.com", true, false,
                 DBNull.Value, DBNull.Value, DBNull.Value, 3, DBNull.Value, 0, DBNull.Value, DBNull.Value, DBNull.Value);
 
             Assert.ThrowsAny<Exception>(() => new UserMapper().MapFields(row, FieldMappings.Select));
@@ -32,7 +20,7 @@ namespace Backend.Tests.Data
         [Fact]
         public void AMessageRowWithNoHelpAndANumericSequenceMaps()
         {
-            var message = new MessageMapper().MapFields(Row("20261214", "020000", 3, "HJS0001", "Group NIGHTLY started.", DBNull.Value), FieldMappings.Read);
+            var message = new MessageMapper().MapFields(ConvertersTests.Record("20261214", "020000", 3, "HJS0001", "Group NIGHTLY started.", DBNull.Value), FieldMappings.Read);
 
             Assert.Equal(new DateTime(2026, 12, 14, 2, 0, 0), message.messageDate);
             Assert.Equal(3u, message.sequence);
