@@ -41,8 +41,8 @@ namespace Halcyon.Account.Services
             this.Name = Name;
             this.Address = Address;
             this.Port = Port;
-            this.TimeoutConnect = 20000;
-            this.TimeoutRead = 15000;
+            this.TimeoutConnect = Constants.DefaultTimeoutConnect;
+            this.TimeoutRead = Constants.DefaultTimeoutRead;
             // Takes the standard name of the local time zone of the machine where the object is
             // built.
             this.TimeZoneId = TimeZone.CurrentTimeZone.StandardName;
@@ -211,13 +211,13 @@ namespace Halcyon.Account.Services
 
             if (this.GetType() != obj.GetType()) return false;
 
-            Device Device = (Device)obj;
+            Device device = (Device)obj;
 
-            if (this.Name != Device.Name) return false;
+            if (this.Name != device.Name) return false;
 
-            if (this.Address != Device.Address) return false;
+            if (this.Address != device.Address) return false;
 
-            if (this.Port != Device.Port) return false;
+            if (this.Port != device.Port) return false;
 
             return true;
         }

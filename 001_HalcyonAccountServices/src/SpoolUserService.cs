@@ -22,7 +22,7 @@ namespace Halcyon.Account.Services
 
         public SpoolUserService(Guid applicationId) : base(applicationId, new UserRepository()) {}
 
-        public SpoolUserService(Guid applicationId, UserRepository repository) : base(applicationId, (IValidationDictionary)null, repository) {}
+        public SpoolUserService(Guid applicationId, UserRepository repository) : base(applicationId, null, repository) {}
 
         public SpoolUserService(Guid applicationId, IValidationDictionary validationDictionary, UserRepository repository)
             : base(applicationId, validationDictionary, repository) {}

@@ -21,8 +21,7 @@ namespace Halcyon.Account.Services
 
         public override List<TaskAction> GetDefaultActions()
         {
-            List<TaskAction> actions = new List<TaskAction>();
-            return actions;
+            return new List<TaskAction>();
         }
     }
 }
