@@ -68,7 +68,7 @@ namespace Halcyon.Data.Infrastructure
 			// Each read renders the connection string again with the stored timeout and passes it
 			// to GetConnection, so whether the same connection comes back each time depends on the
 			// subclass.
-			get { return (GetConnection (((ConnectionStringBase) this.connectionString).ToString (this.connectionTimeout))); }
+			get { return (GetConnection (this.connectionString.ToString (this.connectionTimeout))); }
 			}
 
 		/// <summary>
@@ -78,7 +78,7 @@ namespace Halcyon.Data.Infrastructure
 			{
 			// The timeout is passed as stored, including the -1 set by the constructors that take
 			// none; how it appears in the string is up to the connection string type.
-			get { return (((ConnectionStringBase) this.connectionString).ToString (this.connectionTimeout)); }
+			get { return (this.connectionString.ToString (this.connectionTimeout)); }
 			}
 
 		/// <summary>

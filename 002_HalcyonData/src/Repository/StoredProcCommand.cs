@@ -200,10 +200,7 @@ namespace Halcyon.Data.Repository
 
             // Execution goes through a fresh wrapper on every call, using this command and its
             // parameters.
-            var command = new TWrapper();
-            var result = command.ExecuteNonQuery(this.command);
-
-            return result;
+            return new TWrapper().ExecuteNonQuery(command);
         }
 
         /// <summary>
@@ -215,10 +212,7 @@ namespace Halcyon.Data.Repository
             if (connection.State != ConnectionState.Open)
                 connection.Open();
 
-            var command = new TWrapper();
-            var result = command.ExecuteScalar(this.command);
-
-            return result;
+            return new TWrapper().ExecuteScalar(command);
         }
 
         /// <summary>

@@ -441,9 +441,7 @@ namespace Halcyon.Data.Utils
 
         public static SqlParameter SetParameter(Enum field, object value)
         {
-            var parameter = new SqlParameter("@" + field.ToString(), value) { Direction = ParameterDirection.Input };
-
-            return parameter;
+            return new SqlParameter("@" + field.ToString(), value) { Direction = ParameterDirection.Input };
         }
 
         /// <summary>
@@ -485,14 +483,11 @@ namespace Halcyon.Data.Utils
                     return current != null ? Convert.ToDecimal(current) : Convert.ToDecimal(value);
   
                 case DbType.Double:
-                    // Adding default(double), which is 0, leaves the parsed number unchanged; the
-                    // result is a boxed double.
-                    return current != null ? Convert.ToDouble(current) : default(double) + Convert.ToDouble(value);
+                    return current != null ? Convert.ToDouble(current) : Convert.ToDouble(value);
 
                 case DbType.Int16:
-                    // Adding default(int) widens the result, so this branch returns a boxed int
-                    // rather than a short; e.g. "12" becomes int 12 while a non-null current
-                    // returns a short.
+                    // Adding default(int) widens the result, so both branches return a boxed int
+                    // rather than a short; e.g. "12" becomes int 12.
                     return current != null ? Convert.ToInt16(current) : default(int) + Convert.ToInt16(value);
   
                 case DbType.Int32:
@@ -502,8 +497,7 @@ namespace Halcyon.Data.Utils
                     return current != null ? Convert.ToInt64(current) : Convert.ToInt64(value);
 
                 case DbType.UInt16:
-                    // As with Int16, the parsed branch returns a boxed int while the current
-                    // branch returns a ushort.
+                    // As with Int16, both branches return a boxed int rather than a ushort.
                     return current != null ? Convert.ToUInt16(current) : default(int) + Convert.ToUInt16(value);
 
                 case DbType.UInt32:
@@ -513,9 +507,7 @@ namespace Halcyon.Data.Utils
                     return current != null ? Convert.ToUInt64(current) : Convert.ToUInt64(value);
 
                 case DbType.Single:
-                    // Adding default(float), which is 0, leaves the parsed number unchanged; the
-                    // result is a boxed float.
-                    return current != null ? Convert.ToSingle(current) : default(float) + Convert.ToSingle(value);
+                    return current != null ? Convert.ToSingle(current) : Convert.ToSingle(value);
 
                 // Unlisted types such as Guid or Binary return the raw string unconverted.
                 default:
