@@ -67,34 +67,34 @@ namespace Halcyon.JobSupervisor.Services
 				offset = Convert.ToUInt16((index * 27) + 2);
 
 				condition.condition = JobCondition.ConditionFromiSeriesString(values[offset]);
-				condition.system = values[offset + 1];
-				condition.group = values[offset + 2];
-				condition.job = values[offset + 3];
-				condition.checkStatus = Convert.ToChar(values[offset + 4]);
-				condition.within = values[offset + 5];
-				condition.currentStatus = values[offset + 6];
-				condition.wait = values[offset + 7] == "Y";
+				condition.system = values[offset + (int)JobConditionFields.SYSTEM];
+				condition.group = values[offset + (int)JobConditionFields.GROUP];
+				condition.job = values[offset + (int)JobConditionFields.JOB];
+				condition.checkStatus = Convert.ToChar(values[offset + (int)JobConditionFields.STS]);
+				condition.within = values[offset + (int)JobConditionFields.WITHIN];
+				condition.currentStatus = values[offset + (int)JobConditionFields.CNDSTS];
+				condition.wait = values[offset + (int)JobConditionFields.WAIT] == "Y";
 				// "-1" means no wait time, which leaves waitTime at its default.
-				if (values[offset + 8] != "-1")
-					condition.waitTime = parseiSeriesTimeSpan(values[offset + 8]);
-				condition.waitStatus = values[offset + 9];
-				condition.custom = values[offset + 10] == "Y";
-				condition.customProgram = values[offset + 11];
-				condition.customStatus = values[offset + 12];
-				condition.customRetry = values[offset + 13] == "Y";
-				condition.customRetryIteration = Convert.ToUInt16(values[offset + 14]);
-				condition.customRetryMaximum = Convert.ToUInt16(values[offset + 15]);
-				condition.customRetryInterval = Convert.ToUInt16(values[offset + 16]);
-				condition.customRetryStatus = values[offset + 17];
-				condition.timeConstraint = values[offset + 18] == "Y";
-				condition.timeConstraintTime = parseiSeriesTimeSpan(values[offset + 19]);
-				condition.timeConstraintStatus = values[offset + 20];
-				condition.exclusive = values[offset + 21] == "Y";
-				condition.exclusiveMode = values[offset + 22];
-				condition.exclusiveStatus = values[offset + 23];
-				condition.maximumRuntime = values[offset + 24] == "Y";
-				condition.maximumTime = parseiSeriesTimeSpan(values[offset + 25]);
-				condition.maximumStatus = values[offset + 26];
+				if (values[offset + (int)JobConditionFields.WAITTIME] != "-1")
+					condition.waitTime = parseiSeriesTimeSpan(values[offset + (int)JobConditionFields.WAITTIME]);
+				condition.waitStatus = values[offset + (int)JobConditionFields.WAITSTS];
+				condition.custom = values[offset + (int)JobConditionFields.CCCOND] == "Y";
+				condition.customProgram = values[offset + (int)JobConditionFields.CCPGM];
+				condition.customStatus = values[offset + (int)JobConditionFields.CCSTS];
+				condition.customRetry = values[offset + (int)JobConditionFields.CCRTRY] == "Y";
+				condition.customRetryIteration = Convert.ToUInt16(values[offset + (int)JobConditionFields.CCITER]);
+				condition.customRetryMaximum = Convert.ToUInt16(values[offset + (int)JobConditionFields.CCMAX]);
+				condition.customRetryInterval = Convert.ToUInt16(values[offset + (int)JobConditionFields.CCINTV]);
+				condition.customRetryStatus = values[offset + (int)JobConditionFields.CCRSTS];
+				condition.timeConstraint = values[offset + (int)JobConditionFields.TCCOND] == "Y";
+				condition.timeConstraintTime = parseiSeriesTimeSpan(values[offset + (int)JobConditionFields.TCTIME]);
+				condition.timeConstraintStatus = values[offset + (int)JobConditionFields.TCSTS];
+				condition.exclusive = values[offset + (int)JobConditionFields.EXCOND] == "Y";
+				condition.exclusiveMode = values[offset + (int)JobConditionFields.EXMODE];
+				condition.exclusiveStatus = values[offset + (int)JobConditionFields.EXSTS];
+				condition.maximumRuntime = values[offset + (int)JobConditionFields.MXRUNT] == "Y";
+				condition.maximumTime = parseiSeriesTimeSpan(values[offset + (int)JobConditionFields.MXTIME]);
+				condition.maximumStatus = values[offset + (int)JobConditionFields.MXSTS];
 
 				// Conditions beyond the entity's capacity are read and then dropped.
 				if (index < entity.Length)

@@ -19,8 +19,8 @@ namespace Halcyon.JobSupervisor.Services
 		protected override void MapToEntity(IDataRecord record, JobGroup entity, FieldMappings fieldMappings)
 		{
 			// Column 0 is the group name and column 1 its text.
-			entity.Name = Converters.GetString(record, 0);
-			entity.Description = Converters.GetString(record, 1);
+			entity.Name = Converters.GetString(record, (int)JobGroupFields.GROUP);
+			entity.Description = Converters.GetString(record, (int)JobGroupFields.TEXT);
 		}
 
 		protected override List<DbParameter> MapToParameters(JobGroup entity, FieldMappings fieldMappings)

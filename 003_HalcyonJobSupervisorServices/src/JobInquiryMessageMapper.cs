@@ -27,16 +27,16 @@ namespace Halcyon.JobSupervisor.Services
 		/// </summary>
 		protected override void MapToEntity(IDataRecord record, JobInquiryMessage entity, FieldMappings fieldMappings)
 		{
-			entity.messageType = Converters.GetString(record, 0);
-			entity.messageID = Converters.GetString(record, 1);
+			entity.messageType = Converters.GetString(record, (int)JobInquiryMessageFields.TYPE);
+			entity.messageID = Converters.GetString(record, (int)JobInquiryMessageFields.MSGID);
 			// Date and time sit in separate columns 2 and 3 and are combined into one value.
-			entity.messageDate = parseiSeriesDateTime(record, 2, 3);
-			entity.messageSystem = Converters.GetString(record, 4);
-			entity.messageText = Converters.GetString(record, 5);
+			entity.messageDate = parseiSeriesDateTime(record, (int)JobInquiryMessageFields.DATE, (int)JobInquiryMessageFields.TIME);
+			entity.messageSystem = Converters.GetString(record, (int)JobInquiryMessageFields.SYSTEM);
+			entity.messageText = Converters.GetString(record, (int)JobInquiryMessageFields.MSGTEXT);
 			// Shorter records carry no help column, so an empty string is stored instead of
 			// reading past the end.
 			if (record.FieldCount >= 7)
-				entity.messageHelp = Converters.GetString(record, 6);
+				entity.messageHelp = Converters.GetString(record, (int)JobInquiryMessageFields.MSGHELP);
 			else
 				entity.messageHelp = "";
 		}

@@ -23,19 +23,19 @@ namespace Halcyon.JobSupervisor.Services
 
 		protected override void MapToEntity(IDataRecord record, JobSchedule entity, FieldMappings fieldMappings)
 		{
-			entity.ScheduleTime = parseiSeriesDateTime(record, 0, 1);
-			entity.InvokerSystem = Converters.GetString(record, 4);
-			entity.InvokerGroup = Converters.GetString(record, 5);
-			entity.Status = Converters.GetString(record, 6);
+			entity.ScheduleTime = parseiSeriesDateTime(record, (int)JobScheduleFields.SCHDATE, (int)JobScheduleFields.SCHTIME);
+			entity.InvokerSystem = Converters.GetString(record, (int)JobScheduleFields.INVKSYS);
+			entity.InvokerGroup = Converters.GetString(record, (int)JobScheduleFields.INVKGRP);
+			entity.Status = Converters.GetString(record, (int)JobScheduleFields.STATUS);
 
 			// A zero repeat interval means the schedule does not repeat, and RepeatInterval and
 			// RepeatUntil are then left unchanged.
-			if (Converters.GetInt(record, 2) != 0)
+			if (Converters.GetInt(record, (int)JobScheduleFields.REPEAT) != 0)
 			{
 				entity.Repeat = true;
-				entity.RepeatInterval = parseiSeriesTimeSpan(record, 2);
+				entity.RepeatInterval = parseiSeriesTimeSpan(record, (int)JobScheduleFields.REPEAT);
 				// The repeat-until value is a time of day with no date part.
-				entity.RepeatUntil = parseiSeriesTime(record, 3);
+				entity.RepeatUntil = parseiSeriesTime(record, (int)JobScheduleFields.UNTIL);
 			}
 			else
 				entity.Repeat = false;

@@ -67,8 +67,7 @@ namespace Halcyon.JobSupervisor.Services {
                     new SpoolParameter("FORECAST", DbType.String, "FORECAST", forecast ? "Y" : "N"));
 
             // Uses the same LISTMSGLOG command as SelectAll but with a different parameter set.
-            var message = base.SelectEntity(GetSelect(), parameters);
-            return message;
+            return base.SelectEntity(GetSelect(), parameters);
         }
         #endregion
     }

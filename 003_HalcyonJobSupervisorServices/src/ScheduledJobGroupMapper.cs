@@ -69,23 +69,23 @@ namespace Halcyon.JobSupervisor.Services
 				if (type == "*GRP")
 				{
 					jobGroup = new ScheduledJobGroup();
-					jobGroup.ItemStatus = Converters.GetString(record, parseIndex + 1);
-					jobGroup.Name = Converters.GetString(record, parseIndex + 2);
-					jobGroup.Description = Converters.GetString(record, parseIndex + 3);
-					jobGroup.ScheduleType = Converters.GetString(record, parseIndex + 4);
-					jobGroup.ScheduleTime = parseiSeriesDateTime(record, parseIndex + 5, parseIndex + 6);
-					jobGroup.InvokerSystem = Converters.GetString(record, parseIndex + 9);
-					jobGroup.InvokerGroup = Converters.GetString(record, parseIndex + 10);
-					jobGroup.Forecast = Converters.GetString(record, parseIndex + 11) == "F";
-					jobGroup.Status = Converters.GetString(record, parseIndex + 12);
+					jobGroup.ItemStatus = Converters.GetString(record, parseIndex + (int)JobGroupFields.ITEMSTS);
+					jobGroup.Name = Converters.GetString(record, parseIndex + (int)JobGroupFields.GROUP);
+					jobGroup.Description = Converters.GetString(record, parseIndex + (int)JobGroupFields.TEXT);
+					jobGroup.ScheduleType = Converters.GetString(record, parseIndex + (int)JobGroupFields.SCHTYPE);
+					jobGroup.ScheduleTime = parseiSeriesDateTime(record, parseIndex + (int)JobGroupFields.SCHDATE, parseIndex + (int)JobGroupFields.SCHTIME);
+					jobGroup.InvokerSystem = Converters.GetString(record, parseIndex + (int)JobGroupFields.INVKSYS);
+					jobGroup.InvokerGroup = Converters.GetString(record, parseIndex + (int)JobGroupFields.INVKGRP);
+					jobGroup.Forecast = Converters.GetString(record, parseIndex + (int)JobGroupFields.FORECAST) == "F";
+					jobGroup.Status = Converters.GetString(record, parseIndex + (int)JobGroupFields.STATUS);
 
 					// A non-zero repeat field marks a repeating group; zero leaves the interval
 					// and until values unset.
-					if (Converters.GetInt(record, parseIndex + 7) != 0)
+					if (Converters.GetInt(record, parseIndex + (int)JobGroupFields.REPEAT) != 0)
 					{
 						jobGroup.Repeat = true;
-						jobGroup.RepeatInterval = parseiSeriesTimeSpan(record, parseIndex + 7);
-						jobGroup.RepeatUntil = parseiSeriesTime(record, parseIndex + 8);
+						jobGroup.RepeatInterval = parseiSeriesTimeSpan(record, parseIndex + (int)JobGroupFields.REPEAT);
+						jobGroup.RepeatUntil = parseiSeriesTime(record, parseIndex + (int)JobGroupFields.UNTIL);
 					}
 					else
 						jobGroup.Repeat = false;
@@ -99,26 +99,26 @@ namespace Halcyon.JobSupervisor.Services
 				if (type == "*JOB")
 				{
 					jobEntry = new ScheduledJobEntry();
-					jobEntry.ItemStatus = Converters.GetString(record, parseIndex + 1);
-					jobEntry.JobNumber = (UInt16)Converters.GetShort(record, parseIndex + 3);
-					jobEntry.Description = Converters.GetString(record, parseIndex + 4);
-					jobEntry.ScheduleTime = parseiSeriesDateTime(record, parseIndex + 5, parseIndex + 6);
+					jobEntry.ItemStatus = Converters.GetString(record, parseIndex + (int)JobEntryFields.ITEMSTS);
+					jobEntry.JobNumber = (UInt16)Converters.GetShort(record, parseIndex + (int)JobEntryFields.JOB);
+					jobEntry.Description = Converters.GetString(record, parseIndex + (int)JobEntryFields.TEXT);
+					jobEntry.ScheduleTime = parseiSeriesDateTime(record, parseIndex + (int)JobEntryFields.SCHDATE, parseIndex + (int)JobEntryFields.SCHTIME);
 
-					if (Converters.GetString(record, parseIndex + 7) != "-1" &&
-							Converters.GetString(record, parseIndex + 7) != "0")
+					if (Converters.GetString(record, parseIndex + (int)JobEntryFields.SCHSTR) != "-1" &&
+							Converters.GetString(record, parseIndex + (int)JobEntryFields.SCHSTR) != "0")
 					{
 						// "-1" and "0" mean no start time; the parsed time gets the date of the
 						// current group's schedule when a group is known.
-						jobEntry.StartTime = parseiSeriesTime(record, parseIndex + 7);
+						jobEntry.StartTime = parseiSeriesTime(record, parseIndex + (int)JobEntryFields.SCHSTR);
 
 						if (jobGroup != null)
 							jobEntry.StartTime = jobGroup.ScheduleTime.Date + jobEntry.StartTime.TimeOfDay;
 					}
 
-					if (Converters.GetString(record, parseIndex + 8) != "-1" &&
-							Converters.GetString(record, parseIndex + 8) != "0")
+					if (Converters.GetString(record, parseIndex + (int)JobEntryFields.SCHEND) != "-1" &&
+							Converters.GetString(record, parseIndex + (int)JobEntryFields.SCHEND) != "0")
 					{
-						jobEntry.EndTime = parseiSeriesTime(record, parseIndex + 8);
+						jobEntry.EndTime = parseiSeriesTime(record, parseIndex + (int)JobEntryFields.SCHEND);
 
 						if (jobGroup != null)
 							jobEntry.EndTime = jobGroup.ScheduleTime.Date + jobEntry.EndTime.TimeOfDay;
@@ -126,7 +126,7 @@ namespace Halcyon.JobSupervisor.Services
 
 					// no remote system at this time
 					// IBM *LOCAL = '*'
-					jobEntry.Status = Converters.GetString(record, parseIndex + 10);
+					jobEntry.Status = Converters.GetString(record, parseIndex + (int)JobEntryFields.STATUS);
 					// remove any '*-' prefixes (seemingly unused in any circumstance)
 					if (jobEntry.Status.StartsWith("*-"))
 						jobEntry.Status = jobEntry.Status.Substring(2);
@@ -134,8 +134,8 @@ namespace Halcyon.JobSupervisor.Services
 					// Built from the job's own group name and schedule so it can be compared by ID
 					// with the current group.
 					ScheduledJobGroup temporaryGroup = new ScheduledJobGroup();
-					temporaryGroup.Name = Converters.GetString(record, parseIndex + 2);
-					temporaryGroup.ScheduleTime = parseiSeriesDateTime(record, parseIndex + 5, parseIndex + 6);
+					temporaryGroup.Name = Converters.GetString(record, parseIndex + (int)JobEntryFields.GROUP);
+					temporaryGroup.ScheduleTime = parseiSeriesDateTime(record, parseIndex + (int)JobEntryFields.SCHDATE, parseIndex + (int)JobEntryFields.SCHTIME);
 					temporaryGroup.ItemStatus = "C";
 
 					// A job that does not belong to the last group read is attached to a matching
@@ -158,7 +158,7 @@ namespace Halcyon.JobSupervisor.Services
 					jobEntry.Group = jobGroup;
 					// The group's item status takes the value from its latest job, replacing the
 					// "C" set above.
-					jobGroup.ItemStatus = Converters.GetString(record, parseIndex + 1);
+					jobGroup.ItemStatus = Converters.GetString(record, parseIndex + (int)JobEntryFields.ITEMSTS);
 					jobGroup.Jobs.Add(jobEntry);
 
 					// tell the while-loop to expect 11 fields in this record

@@ -81,7 +81,7 @@ namespace Halcyon.JobSupervisor.Services
 		#region [====== Select All ======]
 		public ScheduledJobsList SelectAll(Int32 sessionId, UInt32 sessionNo)
 		{
-            List<DbParameter> Params = ParamHelper.GetParams
+            List<DbParameter> parameters = ParamHelper.GetParams
 			(
 				new SpoolParameter("SSN", sessionId),
 				new SpoolParameter("POS", DbType.String, "POS", "*START"),
@@ -91,8 +91,8 @@ namespace Halcyon.JobSupervisor.Services
 
 			// The session number is set after construction, so the InputOutput parameter carries
 			// both a source column and an initial value.
-			Params[2].SourceColumn = "SWPSSN";
-			Params[2].Value = sessionNo;
+			parameters[2].SourceColumn = "SWPSSN";
+			parameters[2].Value = sessionNo;
 
 			// The parameters are built but no command is run; callers always get null.
 			return null;
@@ -106,16 +106,14 @@ namespace Halcyon.JobSupervisor.Services
 		/// </summary>
 		public ScheduledJobsList SelectEntity(Int32 sessionId, DateTime date, Boolean forecast)
 		{
-            List<DbParameter> Params = ParamHelper.GetParams
+            List<DbParameter> parameters = ParamHelper.GetParams
 			(
 				new SpoolParameter("SSN", sessionId),
 				new SpoolParameter("DATE", DbType.String, "DATE", String.Format("{0:yyyyMMdd}", date)),
 				new SpoolParameter("FORECAST", DbType.String, "FORECAST", (forecast) ? "Y" : "N")
 			);
 
-			ScheduledJobsList Result = SelectEntity(GetSelect(), Params);
-
-			return Result;
+			return SelectEntity(GetSelect(), parameters);
 		}
 		#endregion
 
@@ -126,40 +124,38 @@ namespace Halcyon.JobSupervisor.Services
 		/// </summary>
 		public ScheduledJobsList SelectJobsList(Int32 sessionId, DateTime date, Boolean forecast)
 		{
-			ScheduledJobsList Entity = null;
-            List<DbParameter> Params = ParamHelper.GetParams
+			ScheduledJobsList entity = null;
+            List<DbParameter> parameters = ParamHelper.GetParams
 			(
 				new SpoolParameter("SSN", sessionId),
 				new SpoolParameter("DATE", DbType.String, "DATE", String.Format("{0:yyyyMMdd}", date)),
 				new SpoolParameter("FORECAST", DbType.String, "FORECAST", (forecast) ? "Y" : "N")
 			);
 
-			FieldMappings FieldMapping = FieldMappings.Read;
-
 			try
 			{
-				using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> DbCommand = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>(GetSelect(), Connection))
+				using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> command = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>(GetSelect(), Connection))
 				{
-					foreach (DbParameter Param in Params)
+					foreach (DbParameter parameter in parameters)
 					{
-						DbCommand.AddParameter(Param);
+						command.AddParameter(parameter);
 					}
 
-                    while (DbCommand.Read())
+                    while (command.Read())
 					{
 						// The first batch creates the list; later batches are merged into the same
 						// instance rather than replacing it.
-						if (Entity == null)
-							Entity = GetMapper().MapFields(DbCommand.DataReader, FieldMapping);
+						if (entity == null)
+							entity = GetMapper().MapFields(command.DataReader, FieldMappings.Read);
 						else
-							Entity = GetMapper().MapFields(Entity, DbCommand.DataReader, FieldMapping);
+							entity = GetMapper().MapFields(entity, command.DataReader, FieldMappings.Read);
 
 						// After the first batch, DATE is set to "0" for any further reads, so only
 						// the first call carries the real date.
-						DbCommand.Parameters["DATE"].Value = "0";
+						command.Parameters["DATE"].Value = "0";
 					}
 
-					return Entity;
+					return entity;
 				}
 			}
 			catch (TimeoutException e)
@@ -181,20 +177,13 @@ namespace Halcyon.JobSupervisor.Services
 		/// </summary>
 		public List<DaySummary> MonthSummary(Int32 sessionId, DateTime date)
 		{
-			DaySummaryMapper Mapper = new DaySummaryMapper();
-			List<DaySummary> Result = null;
-
-            List<DbParameter> Params = ParamHelper.GetParams
+            List<DbParameter> parameters = ParamHelper.GetParams
 			(
 				new SpoolParameter("SSN", sessionId),
 				new SpoolParameter("DATE", DbType.String, "DATE", String.Format("{0:yyyyMMdd}", date))
 			);
 
-			FieldMappings FieldMapping = FieldMappings.Read;
-
-			Result = RepositoryHelper<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolConnection, DaySummary, SpoolParameter>.SelectEntities("RTVSUMMARY", Connection, Mapper, FieldMapping, Params).ToList();
-		
-			return Result;
+			return RepositoryHelper<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolConnection, DaySummary, SpoolParameter>.SelectEntities("RTVSUMMARY", Connection, new DaySummaryMapper(), FieldMappings.Read, parameters).ToList();
 		}
 		#endregion
 
@@ -205,7 +194,7 @@ namespace Halcyon.JobSupervisor.Services
 		/// </summary>
 		public void VaryStatus(Int32 sessionId, DateTime date, String groupName, Int32 jobSequence, String operation)
 		{
-            List<DbParameter> Params = ParamHelper.GetParams
+            List<DbParameter> parameters = ParamHelper.GetParams
 			(
 				new SpoolParameter("SSN", sessionId),
 				new SpoolParameter("SCHDATE", DbType.String, "SCHDATE", String.Format("{0:yyyyMMdd}", date)),
@@ -217,16 +206,16 @@ namespace Halcyon.JobSupervisor.Services
 			// A sequence of zero or less omits SEQ, so the operation applies to the whole group;
 			// the group wrappers below pass 0 for this.
 			if (jobSequence > 0)
-				Params.Add(new SpoolParameter("SEQ", DbType.Int16, "SEQ", jobSequence));
+				parameters.Add(new SpoolParameter("SEQ", DbType.Int16, "SEQ", jobSequence));
 
 			try
 			{
-				using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> DbCommand = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("VRYSTS", Connection))
+				using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> command = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("VRYSTS", Connection))
 				{
-					foreach (DbParameter Param in Params)
-						DbCommand.AddParameter(Param);
+					foreach (DbParameter parameter in parameters)
+						command.AddParameter(parameter);
 					
-					DbCommand.ExecuteNonQuery();
+					command.ExecuteNonQuery();
 				}
 			}
 			catch (TimeoutException e)
@@ -261,7 +250,7 @@ namespace Halcyon.JobSupervisor.Services
 		/// </summary>
 		public void Insert(Int32 sessionId, String groupName, DateTime jobDate, Boolean ignoreConditions)
 		{
-            List<DbParameter> Params = ParamHelper.GetParams
+            List<DbParameter> parameters = ParamHelper.GetParams
 			(
 				new SpoolParameter("SSN", sessionId),
 				new SpoolParameter("GROUP", DbType.String, "GROUP", groupName),
@@ -272,16 +261,16 @@ namespace Halcyon.JobSupervisor.Services
 			// IGNCND is sent only for the run-now form; for a dated insert, ignoreConditions is
 			// not sent.
 			if (jobDate == DateTime.MinValue)
-				Params.Add(new SpoolParameter("IGNCND", DbType.String, "IGNCND", (ignoreConditions) ? "Y" : "N"));
+				parameters.Add(new SpoolParameter("IGNCND", DbType.String, "IGNCND", (ignoreConditions) ? "Y" : "N"));
 
 			try
 			{
-				using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> DbCommand = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("ADDSCH", Connection))
+				using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> command = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("ADDSCH", Connection))
 				{
-					foreach (DbParameter Param in Params)
-						DbCommand.AddParameter(Param);
+					foreach (DbParameter parameter in parameters)
+						command.AddParameter(parameter);
 
-					DbCommand.ExecuteNonQuery();
+					command.ExecuteNonQuery();
 				}
 			}
 			catch (TimeoutException e)
@@ -302,10 +291,7 @@ namespace Halcyon.JobSupervisor.Services
 		/// </summary>
 		public List<JobSchedule> JobSchedules(Int32 sessionId, String groupName)
 		{
-			JobScheduleMapper Mapper = new JobScheduleMapper();
-			List<JobSchedule> Result = null;
-
-            List<DbParameter> Params = ParamHelper.GetParams
+            List<DbParameter> parameters = ParamHelper.GetParams
 			(
 				new SpoolParameter("SSN", sessionId),
 				new SpoolParameter("POS", DbType.String, "POS", "*START"),
@@ -314,11 +300,7 @@ namespace Halcyon.JobSupervisor.Services
 				new SpoolParameter("SCHTIME", DbType.String, "SCHTIME", "000000")
 			);
 
-			FieldMappings FieldMapping = FieldMappings.Read;
-
-			Result = RepositoryHelper<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolConnection, JobSchedule, SpoolParameter>.SelectEntities("RTVGRPSCH", Connection, Mapper, FieldMapping, Params).ToList();
-			
-			return Result;
+			return RepositoryHelper<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolConnection, JobSchedule, SpoolParameter>.SelectEntities("RTVGRPSCH", Connection, new JobScheduleMapper(), FieldMappings.Read, parameters).ToList();
 		}
 		#endregion
 
@@ -334,10 +316,7 @@ namespace Halcyon.JobSupervisor.Services
 		
 		public JobInquiryMessage MessageDetails(Int32 sessionId, String groupName, Int32 jobSeq, DateTime jobDate)
 		{
-			JobInquiryMessageMapper Mapper = new JobInquiryMessageMapper();
-			JobInquiryMessage Result = null;
-
-            List<DbParameter> Params = ParamHelper.GetParams
+            List<DbParameter> parameters = ParamHelper.GetParams
 			(
 				new SpoolParameter("SSN", sessionId),
 				new SpoolParameter("GROUP", DbType.String, "GROUP", groupName),
@@ -346,13 +325,9 @@ namespace Halcyon.JobSupervisor.Services
 			);
 
 			if (jobSeq > 0)
-				Params.Add(new SpoolParameter("JOB", DbType.UInt16, "JOB", jobSeq));
+				parameters.Add(new SpoolParameter("JOB", DbType.UInt16, "JOB", jobSeq));
 
-			FieldMappings FieldMapping = FieldMappings.Read;
-
-			Result = RepositoryHelper<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolConnection, JobInquiryMessage, SpoolParameter>.SelectEntity("RTVMSG", Connection, Mapper, FieldMapping, Params);
-			
-			return Result;
+			return RepositoryHelper<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolConnection, JobInquiryMessage, SpoolParameter>.SelectEntity("RTVMSG", Connection, new JobInquiryMessageMapper(), FieldMappings.Read, parameters);
 		}
 		#endregion
 
@@ -368,7 +343,7 @@ namespace Halcyon.JobSupervisor.Services
 			Int32 jobSequence, 
 			Dictionary<Char, Boolean> conditions)
 		{
-            List<DbParameter> Params = ParamHelper.GetParams
+            List<DbParameter> parameters = ParamHelper.GetParams
 			(
 				new SpoolParameter("SSN", sessionId),
 				new SpoolParameter("SCHDATE", DbType.String, "SCHDATE", String.Format("{0:yyyyMMdd}", date)),
@@ -380,18 +355,18 @@ namespace Halcyon.JobSupervisor.Services
 			foreach (Char code in conditions.Keys)
 			{
 				// Codes go as single-character strings; the value becomes "Y" or "N".
-				Params.Add(new SpoolParameter("COND", DbType.String, "COND", code));
-				Params.Add(new SpoolParameter("STS", DbType.String, "STS", (conditions[code])?"Y":"N"));
+				parameters.Add(new SpoolParameter("COND", DbType.String, "COND", code));
+				parameters.Add(new SpoolParameter("STS", DbType.String, "STS", (conditions[code])?"Y":"N"));
 			}
 
 			try
 			{
-				using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> DbCommand = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("OVRCOND", Connection))
+				using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> command = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("OVRCOND", Connection))
 				{
-					foreach (DbParameter Param in Params)
-						DbCommand.AddParameter(Param);
+					foreach (DbParameter parameter in parameters)
+						command.AddParameter(parameter);
 
-					DbCommand.ExecuteNonQuery();
+					command.ExecuteNonQuery();
 				}
 			}
 			catch (TimeoutException e)
@@ -417,7 +392,7 @@ namespace Halcyon.JobSupervisor.Services
 			Int32 jobSequence,
 			string reply)
 		{
-            List<DbParameter> Params = ParamHelper.GetParams
+            List<DbParameter> parameters = ParamHelper.GetParams
 			(
 				new SpoolParameter("SSN", sessionId),
 				new SpoolParameter("SCHDATE", DbType.String, "SCHDATE", String.Format("{0:yyyyMMdd}", date)),
@@ -429,12 +404,12 @@ namespace Halcyon.JobSupervisor.Services
 
 			try
 			{
-				using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> DbCommand = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("SNDRPY", Connection))
+				using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> command = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("SNDRPY", Connection))
 				{
-					foreach (DbParameter Param in Params)
-						DbCommand.AddParameter(Param);
+					foreach (DbParameter parameter in parameters)
+						command.AddParameter(parameter);
 
-					DbCommand.ExecuteNonQuery();
+					command.ExecuteNonQuery();
 				}
 			}
 			catch (TimeoutException e)
@@ -460,9 +435,9 @@ namespace Halcyon.JobSupervisor.Services
 
 		public JobCondition[] RetrieveJobConditions(Int32 sessionId, DateTime date, String groupName, Int32 jobSequence)
 		{
-			JobConditions Entity = null;
+			JobConditions entity = null;
 
-            List<DbParameter> Params = ParamHelper.GetParams
+            List<DbParameter> parameters = ParamHelper.GetParams
 			(
 				new SpoolParameter("SSN", sessionId),
 				new SpoolParameter("SCHDATE", DbType.String, "SCHDATE", String.Format("{0:yyyyMMdd}", date)),
@@ -471,31 +446,29 @@ namespace Halcyon.JobSupervisor.Services
 				new SpoolParameter("JOB", DbType.Int16, "JOB", jobSequence)
 			);
 
-			FieldMappings FieldMapping = FieldMappings.Read;
-
 			try
 			{
-				using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> DbCommand = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("RTVCOND", Connection))
+				using (StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter> command = new StoredProcCommand<SocketDataAdapter, SpoolCommandWrapper, SpoolCommand, SpoolParameter>("RTVCOND", Connection))
 				{
-					foreach (DbParameter Param in Params)
+					foreach (DbParameter parameter in parameters)
 					{
-						DbCommand.AddParameter(Param);
+						command.AddParameter(parameter);
 					}
 
-					using (JobConditionMapper Mapper = new JobConditionMapper())
+					using (JobConditionMapper mapper = new JobConditionMapper())
 					{
-						while (DbCommand.Read())
+						while (command.Read())
 						{
-							if (Entity == null)
-								Entity = Mapper.MapFields(DbCommand.DataReader, FieldMapping);
+							if (entity == null)
+								entity = mapper.MapFields(command.DataReader, FieldMappings.Read);
 							else
-								Entity = Mapper.MapFields(Entity, DbCommand.DataReader, FieldMapping);
+								entity = mapper.MapFields(entity, command.DataReader, FieldMappings.Read);
 						}
 					}
 					
-					// If the procedure returns no rows, Entity is still null, so this throws and
+					// If the procedure returns no rows, entity is still null, so this throws and
 					// the catch turns it into a DataException.
-					return Entity.conditions;
+					return entity.conditions;
 				}
 			}
 			catch (TimeoutException e)

@@ -35,12 +35,12 @@ namespace Halcyon.JobSupervisor.Services {
 		/// changes to a group show in both.
 		/// </summary>
 		public override object Clone() {
-			ScheduledJobsList sjl = new ScheduledJobsList();
-			sjl.JobDate = JobDate;
-			sjl.Status = Status;
-			sjl.ID = ID;
-			sjl.Groups.AddRange(Groups);
-			return sjl;
+			ScheduledJobsList clone = new ScheduledJobsList();
+			clone.JobDate = JobDate;
+			clone.Status = Status;
+			clone.ID = ID;
+			clone.Groups.AddRange(Groups);
+			return clone;
 		}
 		public IEnumerator GetEnumerator() {
 			return Groups.GetEnumerator();

@@ -19,7 +19,7 @@ namespace Halcyon.JobSupervisor.Services.Login
 		}
 
 		public LoginService(System.Guid applicationId, UserRepository repository)
-			: base(applicationId, (IValidationDictionary)null, repository)
+			: base(applicationId, null, repository)
 		{
 		}
 
@@ -33,11 +33,11 @@ namespace Halcyon.JobSupervisor.Services.Login
 		/// </summary>
 		public static ShortGuid GetDeviceId()
 		{
-			SpoolUserState State = GetUserState();
+			SpoolUserState state = GetUserState();
 
-			if (State != null)
+			if (state != null)
 			{
-				return State.DeviceId;
+				return state.DeviceId;
 			}
 
 			return ShortGuid.Empty;
@@ -47,19 +47,19 @@ namespace Halcyon.JobSupervisor.Services.Login
 		{
 			try
 			{
-				Account.Services.Device Device = null;
+				Account.Services.Device device = null;
 
 				using (Account.Services.Devices.IDeviceRepository deviceService = new Account.Services.Devices.DeviceService())
 				{
 					// An unknown device id fails here, before any connection to the server is
 					// tried.
-					Device = deviceService.Select(deviceId);
+					device = deviceService.Select(deviceId);
 
-					if (Device == null)
+					if (device == null)
 						throw new System.Data.DataException("Device Not Found");
 				}
 
-				return ValidateUser(systemName, sessionKey, userName, password, Device);
+				return ValidateUser(systemName, sessionKey, userName, password, device);
 			}
 			catch { throw; }
 		}
@@ -68,7 +68,7 @@ namespace Halcyon.JobSupervisor.Services.Login
 		{
 			try
 			{
-				SpoolSession Session = new SpoolSession
+				SpoolSession session = new SpoolSession
 				{
 					ConnectionString = device.ConnectionString,
 					DeviceId = device.DeviceId,
@@ -77,30 +77,30 @@ namespace Halcyon.JobSupervisor.Services.Login
 
 				// The session is started on the device's own connection string and connect
 				// timeout.
-				using (ScheduledJobService Service = new ScheduledJobService(new Providers.SpoolConnectionString(device.ConnectionString), device.TimeoutConnect))
+				using (ScheduledJobService service = new ScheduledJobService(new Providers.SpoolConnectionString(device.ConnectionString), device.TimeoutConnect))
 				{
-					Providers.DTOs.SessionInfo Info = Service.StartSession(systemName, sessionKey, userName, password);
+					Providers.DTOs.SessionInfo info = service.StartSession(systemName, sessionKey, userName, password);
 
-					Session.DefaultTemplate = Info.DefaultTemplate;
-					Session.MandatoryTemplate = Info.MandatoryTemplate;
-					Session.SessionId = Info.SessionId;
-					Session.DeviceName = device.Name;
+					session.DefaultTemplate = info.DefaultTemplate;
+					session.MandatoryTemplate = info.MandatoryTemplate;
+					session.SessionId = info.SessionId;
+					session.DeviceName = device.Name;
 				}
 
 				// A nonzero session id clears UserId to the default ShortGuid.
-				if (Session.SessionId != 0)
+				if (session.SessionId != 0)
 				{
-					Session.UserId = default(Halcyon.Misc.ShortGuid);
+					session.UserId = default(Halcyon.Misc.ShortGuid);
 				}
 
 				// Existing user state is reused, so a user can hold sessions on several devices;
 				// the last device signed in becomes the current DeviceId.
-				SpoolUserState UserState = GetUserState() ?? new SpoolUserState();
+				SpoolUserState userState = GetUserState() ?? new SpoolUserState();
 
-				UserState.Sessions.Add(Session);
-				UserState.DeviceId = device.DeviceId;
+				userState.Sessions.Add(session);
+				userState.DeviceId = device.DeviceId;
 
-				return UserState;
+				return userState;
 			}
 			catch (System.Exception e)
 			{
@@ -117,9 +117,9 @@ namespace Halcyon.JobSupervisor.Services.Login
 		{
 			// The server session is stopped first, then forms authentication and the web session
 			// are cleared. GetUserSession must still work at this point, so the order matters.
-			using (ScheduledJobService Service = new ScheduledJobService(GetUserSession().ConnectionString))
+			using (ScheduledJobService service = new ScheduledJobService(GetUserSession().ConnectionString))
 			{
-				Service.StopSession(sessionID);
+				service.StopSession(sessionID);
 				System.Web.Security.FormsAuthentication.SignOut();
 				System.Web.HttpContext.Current.Session.Clear();
 				System.Web.HttpContext.Current.Session.Abandon();

@@ -27,7 +27,7 @@ namespace Halcyon.JobSupervisor.Services.Providers
         /// Each call builds a new SpoolDataReader, passing the connection, text and parameters
         /// unchanged; nothing here checks them for null.
         /// </summary>
-        public override System.Data.Common.DbDataReader CreateDataReader(System.Data.Common.DbConnection connection, string commandText, SocketParameterCollection parameters)
+        public override DbDataReader CreateDataReader(DbConnection connection, string commandText, SocketParameterCollection parameters)
         {
             return new SpoolDataReader(connection, commandText, parameters);
         }
