@@ -36,13 +36,13 @@ namespace Halcyon.Mvc.Helpers
                 throw new ArgumentException("Invalid Key", "key");
             }
 
-            HttpCookie cooky = HttpContext.Current.Request.Cookies[key];
+            HttpCookie cookie = HttpContext.Current.Request.Cookies[key];
 
             // A cookie that is present but has an empty value returns the empty string, not the
             // default.
-            if (cooky != null)
+            if (cookie != null)
             {
-                return cooky.Value;
+                return cookie.Value;
             }
             else
             {
@@ -82,15 +82,15 @@ namespace Halcyon.Mvc.Helpers
                 throw new ArgumentException("Invalid Value", "value");
             }
 
-            HttpCookie cooky;
+            HttpCookie cookie;
 
-            cooky = new HttpCookie(key);
-            cooky.Value = value;
-            cooky.Expires = expiration;
+            cookie = new HttpCookie(key);
+            cookie.Value = value;
+            cookie.Expires = expiration;
 
             // Set replaces any cookie of the same name already on this response, so the last write
             // in a request wins.
-            HttpContext.Current.Response.Cookies.Set(cooky);
+            HttpContext.Current.Response.Cookies.Set(cookie);
         }
     }
 }

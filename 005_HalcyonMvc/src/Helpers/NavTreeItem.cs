@@ -11,23 +11,23 @@ namespace Halcyon.Mvc.Helpers
 		/// unchecked.
 		/// </summary>
 		public NavTreeItem(string caption, params NavTreeItem[] items) : 
-				this(caption, (null), false, (null), "#", (null), 0, items)
+				this(caption, null, false, null, "#", null, 0, items)
 		{ }
 
 		public NavTreeItem(string caption, string key, string iconClass, params NavTreeItem[] items) : 
-				this(caption, key, false, iconClass, "#", (null), 0, items)
+				this(caption, key, false, iconClass, "#", null, 0, items)
 		{ }
 
 		public NavTreeItem(string caption, string key, string iconClass, string url, int authority, params NavTreeItem[] items) :
-				this(caption, key, false, iconClass, url, (null), authority, items)
+				this(caption, key, false, iconClass, url, null, authority, items)
 		{ }
 
 		public NavTreeItem(string caption, string key, bool isChecked, string iconClass, params NavTreeItem[] items) : 
-				this(caption, key, isChecked, iconClass, "#", (null), 0, items)
+				this(caption, key, isChecked, iconClass, "#", null, 0, items)
 		{ }
 
 		public NavTreeItem(string caption, string key, bool isChecked, string iconClass, string url, int authority, params NavTreeItem[] items) :
-				this(caption, key, isChecked, iconClass, url, (null), authority, items)
+				this(caption, key, isChecked, iconClass, url, null, authority, items)
 		{ }
 
 		/// <summary>

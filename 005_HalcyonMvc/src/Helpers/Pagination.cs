@@ -31,7 +31,7 @@ namespace Halcyon.Mvc.Helpers
 		public static PagedList<T> ToPagedList<T>(this IQueryable<T> source, int index)
 		{
 			// Uses a default page size of 10.
-			return new PagedList<T>(source, index, 10);
+			return new PagedList<T>(source, index, GridHelper.DefaultPageSize);
 		}
 	}
 }

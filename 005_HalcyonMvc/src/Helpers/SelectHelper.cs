@@ -76,7 +76,7 @@ namespace Halcyon.Mvc.Helpers
 
 			// get drop down list, after the encoded label when there is one
 			form.InnerHtml = (label == null ? "" : HttpUtility.HtmlEncode(label)) +
-			                                                                                                                        " " + htmlHelper.DropDownListFor(expression, selectList, new { onchange = "this.form.submit()" }).ToString();
+				" " + htmlHelper.DropDownListFor(expression, selectList, new { onchange = "this.form.submit()" }).ToString();
 
 			// return result
 			return new MvcHtmlString(form.ToString());

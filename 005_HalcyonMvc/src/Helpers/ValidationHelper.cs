@@ -187,7 +187,7 @@ namespace Halcyon.Mvc.Helpers
 						var heading = new TagBuilder("div");
 						heading.InnerHtml = imageBuilder.ToString();
 
-						var stringBuilder1 = new StringBuilder();
+						var messages = new StringBuilder();
 						foreach (var error in entry.Errors)
 						{
 							// An exception takes precedence over ErrorMessage for the same error.
@@ -196,13 +196,13 @@ namespace Halcyon.Mvc.Helpers
 							{
 								// Messages within one key are separated by a single space, with no
 								// leading space before the first.
-								if (stringBuilder1.Length > 0)
+								if (messages.Length > 0)
 								{
-									stringBuilder1.Append(" ");
+									messages.Append(" ");
 								}
 								// Exception text is rendered by GetInnerExceptionsAsHtml with the
 								// same chunk size as plain messages.
-								stringBuilder1.Append(error.Exception.GetInnerExceptionsAsHtml(chunkSize));
+								messages.Append(error.Exception.GetInnerExceptionsAsHtml(chunkSize));
 							}
 							else
 							{
@@ -211,20 +211,20 @@ namespace Halcyon.Mvc.Helpers
 								// with an empty message div.
 								if (!string.IsNullOrEmpty(error.ErrorMessage))
 								{
-									if (stringBuilder1.Length > 0)
+									if (messages.Length > 0)
 									{
-										stringBuilder1.Append(" ");
+										messages.Append(" ");
 									}
 									// The message is split by SplitIntoChunks using chunkSize, the
 									// pieces are joined with CRLF, and the result is encoded
 									// before it is placed in the markup.
-									stringBuilder1.Append(HttpUtility.HtmlAttributeEncode(
+									messages.Append(HttpUtility.HtmlAttributeEncode(
 														string.Join("\r\n", error.ErrorMessage.SplitIntoChunks(chunkSize, false))));
 								}
 							}
 						}
 						var msgDiv = new TagBuilder("div");
-						msgDiv.InnerHtml = stringBuilder1.ToString();
+						msgDiv.InnerHtml = messages.ToString();
 
 						var outerDiv = new TagBuilder("div");
 						// The heading TagBuilder is concatenated with a string, so its ToString

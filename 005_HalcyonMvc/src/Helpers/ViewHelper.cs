@@ -36,8 +36,7 @@ namespace Halcyon.Mvc.Helpers
 
 			// The heading is inserted as markup, so it may contain HTML tags. A null heading
 			// yields an empty h3.
-			var paramsHtml = "<h3>{0}</h3>";
-			div.InnerHtml = string.Format(paramsHtml, heading);
+			div.InnerHtml = string.Format("<h3>{0}</h3>", heading);
 
 			return MvcHtmlString.Create(div.ToString());
 		}
