@@ -26,14 +26,14 @@ namespace Halcyon.Security.Mappers
                 // read independently. Columns must arrive in ordinal order 0 to 3.
                 if ((fieldMappings & FieldMappings.Identity) == FieldMappings.Identity)
                 {
-                    entity.RequestId = Converters.GetGuid(record, 0);
+                    entity.RequestId = Converters.GetGuid(record, (int)PasswordResetRequestFields.RequestId);
                 }
                 // A converter failure here reaches the caller through the catch below.
                 if ((fieldMappings & FieldMappings.All) == FieldMappings.All)
                 {
-                    entity.UserId = Converters.GetGuid(record, 1);
-                    entity.ApplicationId = Converters.GetGuid(record, 2);
-                    entity.CreateDate = Converters.GetDateTime(record, 3);
+                    entity.UserId = Converters.GetGuid(record, (int)PasswordResetRequestFields.UserId);
+                    entity.ApplicationId = Converters.GetGuid(record, (int)PasswordResetRequestFields.ApplicationId);
+                    entity.CreateDate = Converters.GetDateTime(record, (int)PasswordResetRequestFields.CreateDate);
                 }
             }
             catch { throw; }

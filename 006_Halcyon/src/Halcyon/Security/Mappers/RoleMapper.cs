@@ -24,23 +24,23 @@ namespace Halcyon.Security.Mappers
                 // paging counts, so the query must keep this column order.
                 if ((fieldMappings & FieldMappings.Identity) == FieldMappings.Identity)
                 {
-                    entity.RoleId = Converters.GetGuid(record, 0);
+                    entity.RoleId = Converters.GetGuid(record, (int)RoleFields.RoleId);
                 }
                 // A failing converter's exception reaches the caller through the catch below.
                 if ((fieldMappings & FieldMappings.All) == FieldMappings.All)
                 {
-                    entity.ApplicationId = Converters.GetGuid(record, 1);
-                    entity.Name = Converters.GetString(record, 2);
-                    entity.Description = Converters.GetString(record, 3);
-                    entity.IsDefault = Converters.GetBool(record, 4);
+                    entity.ApplicationId = Converters.GetGuid(record, (int)RoleFields.ApplicationId);
+                    entity.Name = Converters.GetString(record, (int)RoleFields.Name);
+                    entity.Description = Converters.GetString(record, (int)RoleFields.Description);
+                    entity.IsDefault = Converters.GetBool(record, (int)RoleFields.IsDefault);
                 }
 
                 // Paging values are read at positions 5 and 6. A paged query must therefore still
                 // return the All columns before them, even when All is not requested.
                 if ((fieldMappings & FieldMappings.Paging) == FieldMappings.Paging)
                 {
-                    entity.RowCount = Converters.GetInt(record, 5);
-                    entity.RowNumber = Converters.GetInt(record, 6);
+                    entity.RowCount = Converters.GetInt(record, (int)RoleFields.RowCount);
+                    entity.RowNumber = Converters.GetInt(record, (int)RoleFields.RowNumber);
                 }
             }
             catch { throw; }

@@ -24,40 +24,40 @@ namespace Halcyon.Security.Mappers
                 // the paging counts, so the select list must keep exactly this order.
                 if ((fieldMappings & FieldMappings.Identity) == FieldMappings.Identity)
                 {
-                    entity.UserId = Converters.GetGuid(record, 0);
+                    entity.UserId = Converters.GetGuid(record, (int)UserFields.UserId);
                 }
                 // A converter exception on a bad column reaches the caller through the catch
                 // below, so no half-filled user is returned.
                 if ((fieldMappings & FieldMappings.All) == FieldMappings.All)
                 {
-                    entity.ApplicationId = Converters.GetGuid(record, 1);
-                    entity.UserName = Converters.GetString(record, 2);
-                    entity.Password = Converters.GetStringNullable(record, 3);
-                    entity.FirstName = Converters.GetStringNullable(record, 4);
-                    entity.LastName = Converters.GetStringNullable(record, 5);
+                    entity.ApplicationId = Converters.GetGuid(record, (int)UserFields.ApplicationId);
+                    entity.UserName = Converters.GetString(record, (int)UserFields.UserName);
+                    entity.Password = Converters.GetStringNullable(record, (int)UserFields.Password);
+                    entity.FirstName = Converters.GetStringNullable(record, (int)UserFields.FirstName);
+                    entity.LastName = Converters.GetStringNullable(record, (int)UserFields.LastName);
                     // Gender is stored as a short, so the enum values must match the numbers in
                     // the table. An unmatched number is still cast without error.
-                    entity.Gender = (Gender)Converters.GetShort(record, 6);
-                    entity.Email = Converters.GetStringNullable(record, 7);
-                    entity.IsApproved = Converters.GetBool(record, 8);
-                    entity.IsLockedOut = Converters.GetBool(record, 9);
-                    entity.CreateDate = Converters.GetDateTime(record, 10);
-                    entity.LastLoginDate = Converters.GetDateTimeNullable(record, 11);
-                    entity.LastLockoutDate = Converters.GetDateTimeNullable(record, 12);
-                    entity.FailedPasswordAttemptCount = Converters.GetInt(record, 13);
-                    entity.FailedPasswordAttemptWindowStart = Converters.GetDateTimeNullable(record, 14);
-                    entity.FailedPasswordAnswerAttemptCount = Converters.GetInt(record, 15);
-                    entity.FailedPasswordAnswerAttemptWindowStart = Converters.GetDateTimeNullable(record, 16);
-                    entity.PasswordExpiryDate = Converters.GetDateTimeNullable(record, 17);
-                    entity.Preferences = Converters.GetStringNullable(record, 18);
+                    entity.Gender = (Gender)Converters.GetShort(record, (int)UserFields.Gender);
+                    entity.Email = Converters.GetStringNullable(record, (int)UserFields.Email);
+                    entity.IsApproved = Converters.GetBool(record, (int)UserFields.IsApproved);
+                    entity.IsLockedOut = Converters.GetBool(record, (int)UserFields.IsLockedOut);
+                    entity.CreateDate = Converters.GetDateTime(record, (int)UserFields.CreateDate);
+                    entity.LastLoginDate = Converters.GetDateTimeNullable(record, (int)UserFields.LastLoginDate);
+                    entity.LastLockoutDate = Converters.GetDateTimeNullable(record, (int)UserFields.LastLockoutDate);
+                    entity.FailedPasswordAttemptCount = Converters.GetInt(record, (int)UserFields.FailedPasswordAttemptCount);
+                    entity.FailedPasswordAttemptWindowStart = Converters.GetDateTimeNullable(record, (int)UserFields.FailedPasswordAttemptWindowStart);
+                    entity.FailedPasswordAnswerAttemptCount = Converters.GetInt(record, (int)UserFields.FailedPasswordAnswerAttemptCount);
+                    entity.FailedPasswordAnswerAttemptWindowStart = Converters.GetDateTimeNullable(record, (int)UserFields.FailedPasswordAnswerAttemptWindowStart);
+                    entity.PasswordExpiryDate = Converters.GetDateTimeNullable(record, (int)UserFields.PasswordExpiryDate);
+                    entity.Preferences = Converters.GetStringNullable(record, (int)UserFields.Preferences);
                 }
 
                 // Paging counts sit after all nineteen entity columns. A paged query must return
                 // those columns too, even when All is not requested.
                 if ((fieldMappings & FieldMappings.Paging) == FieldMappings.Paging)
                 {
-                    entity.RowCount = Converters.GetInt(record, 19);
-                    entity.RowNumber = Converters.GetInt(record, 20);
+                    entity.RowCount = Converters.GetInt(record, (int)UserFields.RowCount);
+                    entity.RowNumber = Converters.GetInt(record, (int)UserFields.RowNumber);
                 }
             }
             catch { throw; }

@@ -32,9 +32,9 @@ namespace Halcyon.Security.Mappers
                  // membership with empty ids is returned.
                  if ((fieldMappings & FieldMappings.Identity) == FieldMappings.Identity)
                  {
-                    entity.ApplicationId = Converters.GetGuid(record, 0);
-                    entity.RoleId = Converters.GetGuid(record, 1);
-                    entity.UserId = Converters.GetGuid(record, 2);
+                    entity.ApplicationId = Converters.GetGuid(record, (int)UsersInRolesFields.ApplicationId);
+                    entity.RoleId = Converters.GetGuid(record, (int)UsersInRolesFields.RoleId);
+                    entity.UserId = Converters.GetGuid(record, (int)UsersInRolesFields.UserId);
                 }
             }
             catch { throw; }

@@ -126,8 +126,7 @@ namespace Halcyon.Security.Repository
                     // The procedure must return the new role's id as its first column. A null
                     // result throws on ToString, and the error is rethrown as the DataException
                     // below.
-                    var id = new Guid(cmd.ExecuteScalar().ToString());
-                    return new ShortGuid(id);
+                    return new ShortGuid(new Guid(cmd.ExecuteScalar().ToString()));
                 }
             }
             catch (Exception ex)

@@ -33,7 +33,6 @@ namespace Halcyon.Security.Services {
 		#region Actions
 
 		public TAction GetAction(ShortGuid actionId) {
-			ActionRepository<TAction> repository = this.repository as ActionRepository<TAction>;
 			return repository.Select(new TAction() { ActionId = actionId });
 		}
 
@@ -49,9 +48,7 @@ namespace Halcyon.Security.Services {
 			System.Collections.Generic.List<TAction> actions = this.GetDefaultActions();
 
 			for (int i = 0; i < actions.Count; i++) {
-				TAction action = actions[i];
-
-				repository.Insert(action);
+				repository.Insert(actions[i]);
 			}
 		}
 

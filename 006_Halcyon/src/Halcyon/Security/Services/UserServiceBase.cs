@@ -61,11 +61,11 @@ namespace Halcyon.Security.Services {
 			xmlDoc.AppendChild(rootElement);
 
 			foreach (var user in repository.SelectAll(applicationId).OrderBy(u => u.UserName)) {
-				XmlElement cdElem = xmlDoc.CreateElement("_" + user.UserId.ToString());
-				cdElem.SetAttribute("ID", user.UserId.ToString());
-				cdElem.SetAttribute("ParentID", rootId.ToString());
-				cdElem.SetAttribute("Name", user.UserName);
-				rootElement.AppendChild(cdElem);
+				XmlElement userElement = xmlDoc.CreateElement("_" + user.UserId.ToString());
+				userElement.SetAttribute("ID", user.UserId.ToString());
+				userElement.SetAttribute("ParentID", rootId.ToString());
+				userElement.SetAttribute("Name", user.UserName);
+				rootElement.AppendChild(userElement);
 			}
 
 			return xmlDoc.OuterXml;
@@ -87,8 +87,6 @@ namespace Halcyon.Security.Services {
 		/// </exception>
 		public virtual void RegisterUser(string userName, string password, string firstName, string lastName, Gender gender, string email) {
 			try {
-				DateTime now = DateTime.UtcNow;
-
 				User user = repository.SelectByName(this.applicationId, userName);
 
 				if (user != null) {
@@ -140,8 +138,8 @@ namespace Halcyon.Security.Services {
 			if (user == null || user.ApplicationId != this.applicationId) {
 				throw new DataException(string.Format(Strings.Security.User.UserNotFoundException, userId));
 			} else { 
-				using(IPasswordResetRequestRepository prrRepository = new PasswordResetRequestRepository()) {
-					PasswordResetRequest request = prrRepository.Select((ShortGuid)requestId.Guid);
+				using(IPasswordResetRequestRepository requestRepository = new PasswordResetRequestRepository()) {
+					PasswordResetRequest request = requestRepository.Select(requestId);
 
 					if (request == null || request.ApplicationId != this.applicationId || request.UserId != userId || request.CreateDate.AddMinutes(10).CompareTo(DateTime.UtcNow) < 0) {
 						throw new DataException(Strings.Security.Application.InvalidRequest);
@@ -155,7 +153,7 @@ namespace Halcyon.Security.Services {
 						int userUpdated = repository.UpdatePassword(this.applicationId, userId, pwHash);
 
 						if (userUpdated > 0) {
-							return prrRepository.Delete(new PasswordResetRequest() { RequestId = (ShortGuid)requestId.Value }) == 1;
+							return requestRepository.Delete(new PasswordResetRequest() { RequestId = requestId }) == 1;
 						} else {
 							return false;
 						}
