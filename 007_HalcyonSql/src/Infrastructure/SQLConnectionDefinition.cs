@@ -310,15 +310,15 @@ namespace Halcyon.Sql.Infrastructure
                 // None opens the config file next to the executable, shared by all users, not a
                 // per-user file.
                 System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-                ConnectionStringSettings ps = config.ConnectionStrings.ConnectionStrings[this.Name];
-                if (ps == null)
+                ConnectionStringSettings settings = config.ConnectionStrings.ConnectionStrings[this.Name];
+                if (settings == null)
                 {
-                    ps = new ConnectionStringSettings();
-                    ps.Name = this.Name;
-                    config.ConnectionStrings.ConnectionStrings.Add(ps);
+                    settings = new ConnectionStringSettings();
+                    settings.Name = this.Name;
+                    config.ConnectionStrings.ConnectionStrings.Add(settings);
                 }
 
-                ps.ConnectionString = this.GetConnectionString();
+                settings.ConnectionString = this.GetConnectionString();
 
                 ConnectionStringsSection csSection = config.GetSection("connectionStrings") as ConnectionStringsSection;
                 if (csSection != null)

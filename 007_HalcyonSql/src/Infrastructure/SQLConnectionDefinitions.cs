@@ -100,8 +100,7 @@ namespace Halcyon.Sql.Infrastructure
             this.Servers.Clear();
             try
             {
-                SqlDataSourceEnumerator sdse = SqlDataSourceEnumerator.Instance;
-                DataTable tableServer = sdse.GetDataSources();
+                DataTable tableServer = SqlDataSourceEnumerator.Instance.GetDataSources();
                 foreach (DataRow drow in tableServer.Rows)
                 {
                     SqlServerInstance instance = new SqlServerInstance();
@@ -152,8 +151,7 @@ namespace Halcyon.Sql.Infrastructure
             {
                 foreach (var definition in this)
                 {
-                    bool result = definition.Save();
-                    if (!result)
+                    if (!definition.Save())
                     {
                         this.LastError = definition.LastError;
                         break;
