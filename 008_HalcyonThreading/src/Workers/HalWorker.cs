@@ -29,11 +29,11 @@ namespace Halcyon.Threading.Workers
 
         // Empty constructor chain.
         public HalWorker() : this(null, ThreadPriority.Normal) { }
-        public HalWorker(String Name) : this(Name, ThreadPriority.Normal) { }
-        public HalWorker(String Name, ThreadPriority Priority) : this(Name, Priority, false) { }
+        public HalWorker(String name) : this(name, ThreadPriority.Normal) { }
+        public HalWorker(String name, ThreadPriority priority) : this(name, priority, false) { }
 
         // Core constructor
-        public HalWorker(String Name, ThreadPriority Priority, Boolean IsBackground)
+        public HalWorker(String name, ThreadPriority priority, Boolean isBackground)
         {
             this.active = false;
             this.disposed = false;
@@ -42,11 +42,11 @@ namespace Halcyon.Threading.Workers
 
             this.workerThread = new Thread(new ThreadStart(DoWork));
             // A null or empty name falls back to the derived class's type name.
-            this.workerThread.Name = (Name == null || Name == String.Empty) ? this.GetType().Name : Name;
-            this.workerThread.Priority = Priority;
+            this.workerThread.Name = (name == null || name == String.Empty) ? this.GetType().Name : name;
+            this.workerThread.Priority = priority;
             // With the default of false this is a foreground thread, which keeps the process alive
             // until Stop ends it.
-            this.workerThread.IsBackground = IsBackground;
+            this.workerThread.IsBackground = isBackground;
         }
 
         /// <summary>
@@ -149,14 +149,14 @@ namespace Halcyon.Threading.Workers
 
         public void Dispose() { this.Dispose(true); }
 
-        protected virtual void Dispose(Boolean Disposing)
+        protected virtual void Dispose(Boolean disposing)
         {
             if (this.disposed)
                 return;
 
-            if (Disposing)
+            if (disposing)
             {
-                this.disposing = Disposing;
+                this.disposing = disposing;
 
                 this.Stop();
                 
