@@ -20,22 +20,21 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
         {
             // Work is done here only when a session exists; without one, the actions below
             // redirect to logon or fail on the session lookup.
-            dynamic bag = base.ViewBag;
-            Services.Providers.DTOs.SpoolSession session = Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession();
+            Services.Providers.DTOs.SpoolSession session = SpoolUserService.GetUserSession();
             if (session != null)
             {
                 DateTime iSeriesTime;
-                using (JobService srcJob = new JobService(session.ConnectionString))
+                using (JobService jobService = new JobService(session.ConnectionString))
                 {
-                    try { iSeriesTime = srcJob.GetiSeriesTime(session.SessionId); }
+                    try { iSeriesTime = jobService.GetiSeriesTime(session.SessionId); }
                     catch { iSeriesTime = DateTime.UtcNow; }
                 }
                 // The offset is the server clock minus UTC, shown in the view. If the server is
                 // one hour ahead, TotalMinutes is 60. When the server time can't be read it falls
                 // back to UtcNow, so the offset is about zero.
                 TimeSpan offset = new TimeSpan(iSeriesTime.Ticks - DateTime.UtcNow.Ticks);
-                bag.iSeriesUTCOffsetTimespan = offset;
-                bag.iSeriesUTCOffset = offset.TotalMinutes;
+                ViewBag.iSeriesUTCOffsetTimespan = offset;
+                ViewBag.iSeriesUTCOffset = offset.TotalMinutes;
                 ViewData["UserName"] = session.UserName;
                 ViewData["HostName"] = session.DeviceName;
             }
@@ -50,9 +49,8 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
         [HttpPost]
         public ActionResult Index(DateTime date)
         {
-            if (Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession() == null) return RedirectToAction("LogOn", "Account", new { returnUrl = Request.Url });
-            ScheduledJobsList jobsToday = fetchDaysJobs(date);
-            return View(jobsToday);
+            if (SpoolUserService.GetUserSession() == null) return RedirectToAction("LogOn", "Account", new { returnUrl = Request.Url });
+            return View(fetchDaysJobs(date));
         }
 
         #region JobGroupDetails
@@ -115,7 +113,7 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
         public ActionResult ReplyJob(string jobID)
         {
             DateTime jobDate = DateTime.Now;
-            Entities.JobInquiryMessage qrinm;
+            Entities.JobInquiryMessage message;
             Entities.ScheduledJobGroup group = null;
             Entities.ScheduledJobEntry detail = null;
             string sJobGroupID;
@@ -132,11 +130,11 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
             if (jobSequence > 0)
             {
                 detail = new Entities.ScheduledJobEntry(group.Jobs.Find(j => j.JobNumber == jobSequence));
-                qrinm = detail.InquiryMessage;
+                message = detail.InquiryMessage;
             }
-            else qrinm = group.InquiryMessage;
+            else message = group.InquiryMessage;
 
-            return View(qrinm);
+            return View(message);
         }
         #endregion
         #region JSON - ReplyMessage
@@ -148,11 +146,11 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
             try
             {
                 int sequence;
-                string nr;
-                splitJobID(jobID, out nr, out date, out sequence);
-                using (ScheduledJobService client = new ScheduledJobService(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().ConnectionString))
+                string groupName;
+                splitJobID(jobID, out groupName, out date, out sequence);
+                using (ScheduledJobService client = new ScheduledJobService(SpoolUserService.GetUserSession().ConnectionString))
                 {
-                    client.SendReply(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId, date, nr, sequence, response);
+                    client.SendReply(SpoolUserService.GetUserSession().SessionId, date, groupName, sequence, response);
                 }
                 return new JsonResult();
             }
@@ -175,7 +173,7 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
             try
             {
                 jobDate = parseDate(date);
-                if (Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession() == null) return RedirectToAction("LogOn", "Account", new { returnUrl = Request.Url });
+                if (SpoolUserService.GetUserSession() == null) return RedirectToAction("LogOn", "Account", new { returnUrl = Request.Url });
                 jobs = fetchDaysJobs(jobDate);
                 ViewData["displayDate"] = jobDate.ToString("D");
             }
@@ -194,14 +192,14 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
         {
             ScheduledJobsList jobs;
             MonitorState monitorState;
-            Services.Providers.DTOs.SpoolSession session = Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession();
-            if (Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession() == null) return RedirectToAction("LogOn", "Account", new { returnUrl = Request.Url });
+            Services.Providers.DTOs.SpoolSession session = SpoolUserService.GetUserSession();
+            if (SpoolUserService.GetUserSession() == null) return RedirectToAction("LogOn", "Account", new { returnUrl = Request.Url });
             try
             {
                 jobs = fetchDaysJobs(parseDate(date));
                 // Monitor states are cached per device for two minutes from insertion, and the
                 // expiry is absolute rather than sliding.
-                monitorState = (MonitorState)HttpContext.Cache["MonitorStates_" + (string)session.DeviceId];
+                monitorState = (MonitorState)HttpContext.Cache["MonitorStates_" + session.DeviceId];
                 if (monitorState == null)
                 {
                     using (JobService jobService = new JobService(session.ConnectionString))
@@ -210,7 +208,7 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
                     }
                     // Cache.Add does not replace an existing entry, so if two requests race, the
                     // first stored value stays.
-                    HttpContext.Cache.Add("MonitorStates_" + (string)session.DeviceId, monitorState, null, DateTime.Now.AddMinutes(2), System.Web.Caching.Cache.NoSlidingExpiration, System.Web.Caching.CacheItemPriority.Normal, null);
+                    HttpContext.Cache.Add("MonitorStates_" + session.DeviceId, monitorState, null, DateTime.Now.AddMinutes(2), System.Web.Caching.Cache.NoSlidingExpiration, System.Web.Caching.CacheItemPriority.Normal, null);
                 }
                 ViewData["MonitorStates"] = monitorState;
                 return View(jobs);
@@ -236,17 +234,17 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
             // for the same key across worker processes. The read, merge and write of the cached
             // list must stay inside it, or two requests could apply the same change to the shared
             // list.
-            System.Threading.Mutex MyMutex = new System.Threading.Mutex(false, cacheName);
-            MyMutex.WaitOne();
+            System.Threading.Mutex mutex = new System.Threading.Mutex(false, cacheName);
+            mutex.WaitOne();
             try
             {
                 // The cached list is never changed in place: changes go into a copy that replaces
                 // it, so a request still rendering the list it was handed never sees it change.
                 jobs = (ScheduledJobsList)HttpContext.Cache[cacheName];
-                using (ScheduledJobService client = new ScheduledJobService(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().ConnectionString))
+                using (ScheduledJobService client = new ScheduledJobService(SpoolUserService.GetUserSession().ConnectionString))
                 {
                     // The last argument is true for today and future days and false for past days.
-                    jobsUpdated = client.SelectJobsList(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId, date, date >= DateTime.Today);
+                    jobsUpdated = client.SelectJobsList(SpoolUserService.GetUserSession().SessionId, date, date >= DateTime.Today);
                     jobsUpdated.JobDate = date;
                 }
                 // With no cached list, or when the service reports "*NEW", the fresh result
@@ -337,8 +335,8 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
             {
                 // Runs on every path, including the early return and rethrows, so a failed fetch
                 // never leaves the mutex held, nor its handle open.
-                MyMutex.ReleaseMutex();
-                MyMutex.Dispose();
+                mutex.ReleaseMutex();
+                mutex.Dispose();
             }
             return jobs;
         }
@@ -354,18 +352,18 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
                 start = parseDate(date);
                 // Cloned because fetchDaysJobs returns the cached instance shared with other
                 // requests.
-                ScheduledJobsList jobsList = (ScheduledJobsList)((Data.Entities.EntityBase)fetchDaysJobs(start)).Clone();
+                ScheduledJobsList jobsList = (ScheduledJobsList)fetchDaysJobs(start).Clone();
 
                 DateTime messageRangeStartDate = start;
                 // Only messages dated within [start, start + 1 day) are kept, even though each
                 // group is queried by its own schedule time.
                 DateTime messageRangeEndDate = start.AddDays(1);
 
-                using (MessageService msgSvc = new MessageService(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().ConnectionString))
+                using (MessageService msgSvc = new MessageService(SpoolUserService.GetUserSession().ConnectionString))
                 {
                     foreach (Services.ScheduledJobGroup group in jobsList)
                     {
-                        IEnumerable<Services.JobMessage> grpMessages = msgSvc.SelectAll(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId, group.ScheduleTime, group.Name);
+                        IEnumerable<Services.JobMessage> grpMessages = msgSvc.SelectAll(SpoolUserService.GetUserSession().SessionId, group.ScheduleTime, group.Name);
                         if (grpMessages != null)
                         {
                             grpMessages = grpMessages.Where(msg => msg.messageDate >= messageRangeStartDate && msg.messageDate < messageRangeEndDate);
@@ -404,9 +402,9 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
             start = parseDate(date);
             try
             {
-                using (ScheduledJobService client = new ScheduledJobService(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().ConnectionString))
+                using (ScheduledJobService client = new ScheduledJobService(SpoolUserService.GetUserSession().ConnectionString))
                 {
-                    monthSummary = client.MonthSummary(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId, start);
+                    monthSummary = client.MonthSummary(SpoolUserService.GetUserSession().SessionId, start);
                 }
                 return new JsonNetResult(monthSummary);
             }
@@ -428,8 +426,8 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
 
             splitJobID(jobID, out jobGroupID, out jobDate, out jobSequence);
 
-            using (JobService jobService = new JobService(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().ConnectionString))
-                jobGroups = jobService.SelectAll(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId);
+            using (JobService jobService = new JobService(SpoolUserService.GetUserSession().ConnectionString))
+                jobGroups = jobService.SelectAll(SpoolUserService.GetUserSession().SessionId);
             jobGroupsSelectList = new SelectList(jobGroups.Select(g => new { Value = g.Name, Label = string.Format("{0} - {1}", g.Name, g.Description) }), "Value", "Label", jobGroupID);
 
             ViewData["adhocJob_jobGroups"] = jobGroupsSelectList;
@@ -447,10 +445,10 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
                 if (jobTime != "Now")
                     date = parseDate(jobTime);
 
-                using (ScheduledJobService scheduleddJobService = new ScheduledJobService(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().ConnectionString))
+                using (ScheduledJobService scheduledJobService = new ScheduledJobService(SpoolUserService.GetUserSession().ConnectionString))
                 {
                     // Only the exact string "True" sets the ignore-condition flag.
-                    scheduleddJobService.Insert(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId, jobGroup, date, ignoreCondition == "True");
+                    scheduledJobService.Insert(SpoolUserService.GetUserSession().SessionId, jobGroup, date, ignoreCondition == "True");
                 }
 
             }
@@ -492,9 +490,9 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
             try
             {
                 // Sequence 0 acts on the whole group and any other value on a single job.
-                using (ScheduledJobService jobsService = new ScheduledJobService(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().ConnectionString))
-                    if (sequenceNumber == 0) jobsService.EndJobGroup(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId, jobDate, jobGroupID);
-                    else jobsService.EndJob(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId, jobDate, jobGroupID, sequenceNumber);
+                using (ScheduledJobService jobsService = new ScheduledJobService(SpoolUserService.GetUserSession().ConnectionString))
+                    if (sequenceNumber == 0) jobsService.EndJobGroup(SpoolUserService.GetUserSession().SessionId, jobDate, jobGroupID);
+                    else jobsService.EndJob(SpoolUserService.GetUserSession().SessionId, jobDate, jobGroupID, sequenceNumber);
             }
             catch (Exception ex)
             {
@@ -512,9 +510,9 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
             if (!splitJobID(jobID, out jobGroupID, out jobDate, out sequenceNumber)) return null;
             try
             {
-                using (ScheduledJobService jobsService = new ScheduledJobService(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().ConnectionString))
-                    if (sequenceNumber == 0) jobsService.HoldJobGroup(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId, jobDate, jobGroupID);
-                    else jobsService.HoldJob(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId, jobDate, jobGroupID, sequenceNumber);
+                using (ScheduledJobService jobsService = new ScheduledJobService(SpoolUserService.GetUserSession().ConnectionString))
+                    if (sequenceNumber == 0) jobsService.HoldJobGroup(SpoolUserService.GetUserSession().SessionId, jobDate, jobGroupID);
+                    else jobsService.HoldJob(SpoolUserService.GetUserSession().SessionId, jobDate, jobGroupID, sequenceNumber);
             }
             catch (Exception ex)
             {
@@ -534,8 +532,8 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
             {
                 // Unlike the other actions, omit has no group-level branch; sequence 0 is passed
                 // through as is.
-                using (ScheduledJobService jobsService = new ScheduledJobService(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().ConnectionString))
-                    jobsService.OmitJob(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId, jobDate, jobGroupID, sequenceNumber);
+                using (ScheduledJobService jobsService = new ScheduledJobService(SpoolUserService.GetUserSession().ConnectionString))
+                    jobsService.OmitJob(SpoolUserService.GetUserSession().SessionId, jobDate, jobGroupID, sequenceNumber);
             }
             catch (Exception ex)
             {
@@ -553,9 +551,9 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
             if (!splitJobID(jobID, out jobGroupID, out jobDate, out sequenceNumber)) return null;
             try
             {
-                using (ScheduledJobService jobsService = new ScheduledJobService(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().ConnectionString))
-                    if (sequenceNumber == 0) jobsService.ReleaseJobGroup(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId, jobDate, jobGroupID);
-                    else jobsService.ReleaseJob(Web.Services.WebUserServiceBase<Services.Providers.DTOs.DummyAction, Security.DTOs.ActionList<Services.Providers.DTOs.DummyAction>, Services.Providers.DTOs.SpoolSession, Services.Providers.DTOs.SpoolUserState>.GetUserSession().SessionId, jobDate, jobGroupID, sequenceNumber);
+                using (ScheduledJobService jobsService = new ScheduledJobService(SpoolUserService.GetUserSession().ConnectionString))
+                    if (sequenceNumber == 0) jobsService.ReleaseJobGroup(SpoolUserService.GetUserSession().SessionId, jobDate, jobGroupID);
+                    else jobsService.ReleaseJob(SpoolUserService.GetUserSession().SessionId, jobDate, jobGroupID, sequenceNumber);
             }
             catch (Exception ex)
             {
@@ -606,15 +604,11 @@ namespace Halcyon.JobSupervisor.UI.Website.Controllers
         /// </summary>
         private Entities.ScheduledJobGroup jobGroupByID(DateTime jobDate, string jobGroupID)
         {
-            ScheduledJobsList jobList;
-            Entities.ScheduledJobGroup rtn;
-            jobList = fetchDaysJobs(jobDate);
-            rtn = new Entities.ScheduledJobGroup(
-                jobList.Groups.Find(
+            return new Entities.ScheduledJobGroup(
+                fetchDaysJobs(jobDate).Groups.Find(
                     group => group.ID == jobGroupID
                 )
             );
-            return rtn;
         }
         #endregion
     }

@@ -104,9 +104,8 @@ namespace Halcyon.JobSupervisor.UI.Website.Entities
 
 				using (ScheduledJobService client = new ScheduledJobService(ScheduledJobService.GetUserSession().ConnectionString))
 				{
-					// The cast throws if JobNumber is null, assuming it is a nullable number;
 					// Group must not be null here.
-					jim = client.MessageDetails(ScheduledJobService.GetUserSession().SessionId, this.Group.Name, (int)this.JobNumber, this.ScheduleTime);
+					jim = client.MessageDetails(ScheduledJobService.GetUserSession().SessionId, this.Group.Name, this.JobNumber, this.ScheduleTime);
 				}
 
 				if (jim != null)

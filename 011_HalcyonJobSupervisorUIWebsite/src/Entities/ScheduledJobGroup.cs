@@ -7,19 +7,9 @@ namespace Halcyon.JobSupervisor.UI.Website.Entities
 {
 	public class ScheduledJobGroup : Services.ScheduledJobGroup
 	{
-		private JobMessages _messagesValue;
-		private JobMessages _messages
-		{
-			get { return _messagesValue; }
-			set { _messagesValue = value; }
-		}
+		private JobMessages _messages;
 
-		private List<JobSchedule> _scheduleValue;
-		private List<JobSchedule> _schedule
-		{
-			get { return _scheduleValue; }
-			set { _scheduleValue = value; }
-		}
+		private List<JobSchedule> _schedule;
 
 		/// <summary>
 		/// Loaded on first read and cached; a null result is not cached, so the next read calls the
