@@ -7,7 +7,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 root=$PWD
-site=$root/011_HalcyonJobSupervisorUIWebsite
+site=$root/Halcyon.JobSupervisor.UI.Website
 export SITE_PORT=${SITE_PORT:-8080} FASTCGI_PORT=${FASTCGI_PORT:-9000}
 export JOBSCHEDULER_PORT=${JOBSCHEDULER_PORT:-18900} SQLSERVER_PORT=${SQLSERVER_PORT:-14330}
 

@@ -19,7 +19,7 @@ namespace Backend.Tests.Config
             var site = Path.Combine(Path.GetTempPath(), "site-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(site, "content"));
             foreach (var css in new[] { "JobList.css", "JobSummary.css" })
-                File.Copy(Path.Combine(StandIn.Root, "011_HalcyonJobSupervisorUIWebsite", "content", css), Path.Combine(site, "content", css));
+                File.Copy(Path.Combine(StandIn.Root, "Halcyon.JobSupervisor.UI.Website", "content", css), Path.Combine(site, "content", css));
             return site;
         }
 
